@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class UIStoryButton : MonoBehaviour {
+	
+	public UILabel LabelText;
+
+	void Start() {
+		
+		int storyDay = Singleton<UserInfoManager>.Instance.GetStoryDay();
+		
+		// The stored story day is zero-based and capped at 15 days: day 0 shows "DAY1", day 14
+		// shows "DAY15", and 15 or more shows "Ending".
+		if(storyDay < 15) {
+			
+			LabelText.text = string.Format("DAY{0}", storyDay + 1);
+			
+		} else {
+			
+			LabelText.text = "Ending";
+		}
+	}
+}

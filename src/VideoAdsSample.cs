@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class VideoAdsSample : MonoBehaviour {
+
+	#region BASIC
+
+	void OnEnable() 
+	{
+		Debug.Log ("OnEnable");
+	}
+
+	void OnDisable() 
+	{
+		Debug.Log ("OnDisable");
+	}
+
+	private void BecomeVideoAdsFinished()
+	{
+		Debug.Log ("BecomeVideoAdsFinished");
+	}
+
+	private void OnGUI() 
+	{
+		// Centred button half the screen wide; at 1080 wide it spans 270 to 810.
+		float ww = Screen.width/2;
+		float hh = Screen.height/10;
+		if (GUI.Button (new Rect (0 + ww/2 , 0, ww, hh), "Show VideoAds")) 
+		{
+		
+		}
+	}
+	#endregion
+}
