@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Tapjoy;
+using TapjoyUnity;
 
 /// <summary>
 /// Shows the bought or not-yet-bought state of one in-app product, and starts its purchase.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 using SA.Common.Pattern;
-using Tapjoy;
+using TapjoyUnity;
 
 /// <summary>
 /// Home room scene: heroine stats, emotion chips, and the automatic popups shown on entry.

@@ -1,0 +1,20 @@
+// The start: reads the commands of DESIGN.md from standard input, one a line, and prints what they show.
+using System;
+
+public static class Program
+{
+	public static void Main()
+	{
+		var host = new GameHost();
+		host.Start();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string output = host.Run(line);
+			if (output.Length > 0)
+				Console.WriteLine(output);
+			if (host.HasQuit)
+				break;
+		}
+	}
+}

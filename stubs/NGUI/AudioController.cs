@@ -1,0 +1,127 @@
+// Stand-in for the audio toolkit (AudioController, AudioObject): no sound device; it keeps what plays, volumes and fades.
+using System.Collections.Generic;
+using UnityEngine;
+
+// One AudioObject (with an AudioSource) per audio id, made on first play and kept. Music started by
+// PlayMusic is reported as `music: ID`; a volume of 0 plays nothing.
+public static class AudioController
+{
+	static readonly Dictionary<string, AudioObject> sObjects = new Dictionary<string, AudioObject>();
+	static AudioObject sMusic;
+
+	public static AudioObject Play(string audioID, float volume, float delay, float startTime)
+	{
+		if (volume <= 0f)
+			return null;
+		AudioObject audio;
+		if (!sObjects.TryGetValue(audioID, out audio) || audio == null)
+		{
+			GameObject go = new GameObject("AudioObject " + audioID);
+			go.AddComponent<AudioSource>();
+			audio = go.AddComponent<AudioObject>();
+			audio.audioID = audioID;
+			sObjects[audioID] = audio;
+		}
+		audio.Play(volume);
+		return audio;
+	}
+
+	public static AudioObject PlayMusic(string audioID, float volume, float delay, float startTime)
+	{
+		if (volume <= 0f)
+			return null;
+		StopMusic();
+		sMusic = Play(audioID, volume, delay, startTime);
+		EngineHost.Report("music", audioID);
+		return sMusic;
+	}
+
+	public static bool IsPlaying(string audioID)
+	{
+		AudioObject audio;
+		return sObjects.TryGetValue(audioID, out audio) && audio != null && audio.IsPlaying();
+	}
+
+	public static AudioObject GetCurrentMusic()
+	{
+		return sMusic != null && sMusic.IsPlaying() ? sMusic : null;
+	}
+
+	public static void Stop(string audioID, float fadeOut)
+	{
+		AudioObject audio;
+		if (sObjects.TryGetValue(audioID, out audio) && audio != null)
+			audio.Stop(fadeOut);
+	}
+
+	public static void StopAll(float fadeOut)
+	{
+		foreach (AudioObject audio in sObjects.Values)
+			if (audio != null)
+				audio.Stop(fadeOut);
+	}
+
+	public static void StopMusic()
+	{
+		if (GetCurrentMusic() != null)
+			sMusic.Stop(0f);
+		sMusic = null;
+	}
+}
+
+// A playing sound; what is heard is volume times the fade, which FadeIn/FadeOut move over game time.
+public class AudioObject : MonoBehaviour
+{
+	public string audioID;
+	public float volume;
+
+	bool mPlaying;
+	float mFade = 1f;
+	float mFadeSpeed;
+
+	internal bool IsPlaying() { return mPlaying; }
+
+	internal void Play(float volume)
+	{
+		this.volume = volume;
+		mPlaying = true;
+		mFade = 1f;
+		mFadeSpeed = 0f;
+	}
+
+	internal void Stop(float fadeOut)
+	{
+		if (fadeOut > 0f)
+			FadeOut(fadeOut);
+		else
+		{
+			mPlaying = false;
+			mFadeSpeed = 0f;
+		}
+	}
+
+	public void FadeIn(float time)
+	{
+		mFade = time > 0f ? 0f : 1f;
+		mFadeSpeed = time > 0f ? 1f / time : 0f;
+	}
+
+	public void FadeOut(float time)
+	{
+		if (time <= 0f)
+			Stop(0f);
+		else
+			mFadeSpeed = -1f / time;
+	}
+
+	void Update()
+	{
+		if (mFadeSpeed == 0f)
+			return;
+		mFade = Mathf.Min(1f, Mathf.Max(0f, mFade + mFadeSpeed * Time.deltaTime));
+		if (mFade >= 1f)
+			mFadeSpeed = 0f;
+		else if (mFade <= 0f)
+			Stop(0f);
+	}
+}
