@@ -102,7 +102,7 @@ public class GameHost
 		if (target == null || !target.activeInHierarchy)
 			return "refused: " + path + " is not shown";
 		UIButton button = target.GetComponent<UIButton>();
-		if (button != null && !button.isEnabled)
+		if (button != null && !button.enabled)
 			return "refused: " + path + " is disabled";
 		ParameterInfo parameter = target.GetComponents<MonoBehaviour>()
 			.Select(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

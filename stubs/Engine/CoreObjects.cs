@@ -1,5 +1,5 @@
-// Stand-in for Unity's Object, GameObject, Component, Transform, Behaviour, MonoBehaviour and
-// ScriptableObject, and the AudioSource component (engine not available here). The frame loop behind them is in CoreHost.cs.
+// Stand-in for Unity's Object, GameObject, Component, Transform, Behaviour, MonoBehaviour, ScriptableObject
+// and AudioSource (engine not available here). The frame loop behind them is in CoreHost.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

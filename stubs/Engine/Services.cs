@@ -43,6 +43,11 @@ namespace UnityEngine
             return Load(path, typeof(Object));
         }
 
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { isDone = true, progress = 1f };
+        }
+
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
@@ -60,7 +65,7 @@ namespace UnityEngine
                 {
                     string file = Path.Combine(EngineHost.ResourcesDir, path + extension);
                     if (File.Exists(file))
-                        return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+                        return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
                 }
                 if (type == typeof(TextAsset))
                     return null;
@@ -89,12 +94,9 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
     }
 
     public class Font : Object { }
-
-    public class AudioClip : Object { }
 
     public class Sprite : Object
     {
@@ -102,7 +104,7 @@ namespace UnityEngine
 
         public Texture2D texture
         {
-            get { return blank ?? (blank = new Texture2D(1, 1) { name = name }); }
+            get { return blank ?? (blank = new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name }); }
         }
 
         public Rect rect
@@ -111,7 +113,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -134,9 +136,7 @@ namespace UnityEngine
     {
         readonly byte[] pixels;   // RGBA, bottom row first as in Unity
 
-        Texture2D() : this(1, 1) { }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        Texture2D() : this(1, 1, TextureFormat.RGB24, false) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
@@ -286,11 +286,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static bool HasKey(string key)
-        {
-            return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             Remove(key);
@@ -377,12 +372,6 @@ namespace UnityEngine
                 Console.Error.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            if (Logging)
-                Console.Error.WriteLine("warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             if (Logging)
@@ -403,11 +392,6 @@ namespace UnityEngine
         }
 
         public virtual void Call(string methodName, params object[] args)
-        {
-            Debug.Log("java " + className + "." + methodName);
-        }
-
-        public void CallStatic(string methodName, params object[] args)
         {
             Debug.Log("java " + className + "." + methodName);
         }

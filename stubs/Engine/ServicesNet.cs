@@ -17,11 +17,6 @@ namespace UnityEngine
         {
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
     }
 
     /// <summary>
@@ -106,11 +101,6 @@ namespace UnityEngine
         public string error
         {
             get { return failure; }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
         }
 
         public string text
