@@ -57,8 +57,22 @@ public static class SceneBuilder
 		foreach (string[] rule in Table.Where(r => r[0] == "hidetype"))
 			foreach (Component component in built.Where(c => c.transform != root.transform && FindType(rule[1]).IsInstanceOfType(c)))
 				component.gameObject.SetActive(false);
-		foreach (string[] rule in Table.Where(r => r[0] == "hideat" && r[1].Split('/')[0] == name))
-			root.transform.Find(rule[1].Split('/', 2)[1]).gameObject.SetActive(false);
+		foreach (string[] rule in Table.Where(r => r[1].Split('/')[0] == name))
+		{
+			Transform at = rule[1].Contains('/') ? root.transform.Find(rule[1].Split('/', 2)[1]) : root.transform;
+			if (rule[0] == "hideat")
+				at.gameObject.SetActive(false);
+			else if (rule[0] == "rename")
+				at.name = rule[2];
+			else if (rule[0] == "setat")
+			{
+				// `setat Scene/path Type.field VALUE`: one object's value
+				string[] key = rule[2].Split('.');
+				Component component = at.GetComponent(FindType(key[0]));
+				FieldInfo field = component.GetType().GetField(key[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				field.SetValue(component, Value(string.Join(" ", rule.Skip(3)), field.FieldType));
+			}
+		}
 		root.SetActive(true);
 		return root;
 	}
@@ -209,7 +223,7 @@ public static class SceneBuilder
 							go.SetActive(false);
 						break;
 					case "set":
-						field.SetValue(component, Convert.ChangeType(string.Join(" ", rule.Skip(2)), field.FieldType, CultureInfo.InvariantCulture));
+						field.SetValue(component, Value(string.Join(" ", rule.Skip(2)), field.FieldType));
 						break;
 					case "names":
 						// array elements named as the code reads them
@@ -220,6 +234,11 @@ public static class SceneBuilder
 				}
 			}
 		}
+	}
+
+	static object Value(string text, Type type)
+	{
+		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
 	static IEnumerable<GameObject> Objects(object value)
