@@ -104,16 +104,24 @@ public class GameHost
 		UIButton button = target.GetComponent<UIButton>();
 		if (button != null && !button.enabled)
 			return "refused: " + path + " is disabled";
-		ParameterInfo parameter = target.GetComponents<MonoBehaviour>()
-			.Select(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-			.Where(m => m != null).Select(m => m.GetParameters().FirstOrDefault()).FirstOrDefault();
-		if (parameter != null && parameter.ParameterType == typeof(GameObject))
-			target.SendMessage(method, target);
-		else if (arg != null)
-			target.SendMessage(method, int.Parse(arg));
-		else
-			target.SendMessage(method);
-		return "";
+		// the touch reaches the tapped object, or the nearest parent that has the method (an item's button)
+		for (Transform receiver = target.transform; receiver != null; receiver = receiver.parent)
+		{
+			MethodInfo handler = receiver.GetComponents<MonoBehaviour>()
+				.SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				.FirstOrDefault(m => m.Name == method);
+			if (handler == null)
+				continue;
+			ParameterInfo parameter = handler.GetParameters().FirstOrDefault();
+			if (parameter != null && parameter.ParameterType == typeof(GameObject))
+				receiver.gameObject.SendMessage(method, target);
+			else if (arg != null)
+				receiver.gameObject.SendMessage(method, int.Parse(arg));
+			else
+				receiver.gameObject.SendMessage(method);
+			return "";
+		}
+		return "refused: nothing at " + path + " answers " + method;
 	}
 
 	string Type(string path, string text)

@@ -82,7 +82,7 @@ public static class SceneBuilder
 	{
 		foreach (string[] rule in Table.Where(r => r[0] == "prefab"))
 		{
-			GameObject prefab = Build(rule[2], FindType(rule[2]));
+			GameObject prefab = Build(Path.GetFileName(rule[1]), FindType(rule[2]));
 			prefab.SetActive(false);
 			UnityEngine.Object.DontDestroyOnLoad(prefab);
 			EngineHost.RegisterPrefab(rule[1], prefab);
