@@ -58,8 +58,8 @@ public class Strings
 	public const string STRING_ROW_GOLD = "Not enough hearts.";
 	public const string STRING_DOWNLOAD_FAIL = "Download failed. Please check your network and try again.";
 	public const string STRING_SPECIAL_DATE_SKIP = "Skip the special date? The day will end without it.";
-	public const string STRING_TWITTER1 = "I'm raising a robot girl in Emotionally White! #EmotionallyWhite";
-	public const string STRING_TWITTER2 = "A new memory in Emotionally White! #EmotionallyWhite";
+	public const string STRING_TWITTER1 = "I'm raising a robot girl for fifteen days!";
+	public const string STRING_TWITTER2 = "A new memory with my robot girl!";
 	public const string TITLE_MAN_PROCESS = "Likeability";
 	public const string TITLE_MAN_PROCESS_ENDDING = "Likeability - Ending Check";
 
