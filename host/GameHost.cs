@@ -12,7 +12,7 @@ using UnityEngine.SceneManagement;
 
 public class GameHost
 {
-	public bool HasQuit { get; private set; }
+	public bool HasQuit { get { return EngineHost.HasQuit; } }
 
 	public void Start()
 	{
@@ -59,7 +59,6 @@ public class GameHost
 				return Tree(words.Length > 1 ? words[1] : null);
 			case "quit":
 				EngineHost.Quit();
-				HasQuit = true;
 				return "";
 			default:
 				return "unknown command: " + words[0];

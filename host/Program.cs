@@ -14,7 +14,12 @@ public static class Program
 			if (output.Length > 0)
 				Console.WriteLine(output);
 			if (host.HasQuit)
+			{
+				// what happened on the way out (the end ad) is still told
+				foreach (string report in UnityEngine.EngineHost.TakeReports())
+					Console.WriteLine(report);
 				break;
+			}
 		}
 	}
 }

@@ -74,7 +74,10 @@ public static class Play
 	/// <summary>Runs each command in turn and returns what the last one printed.</summary>
 	public static string Do(this GameHost host, params string[] commands)
 	{
-		return commands.Select(host.Run).LastOrDefault();
+		string output = null;
+		foreach (string command in commands)
+			output = host.Run(command);
+		return output;
 	}
 
 	public static int Gold()

@@ -27,7 +27,9 @@ namespace UnityEngine
         static readonly List<(Object obj, double at)> doomed = new List<(Object, double)>();
         static readonly List<(AsyncOperation op, int frame, Action work)> sceneOps = new List<(AsyncOperation, int, Action)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static bool backPending, paused, quit;
+        static bool backPending, paused;
+        public static bool HasQuit { get { return quit; } }
+        static bool quit;
         internal static int backFrame = -1;
         internal static double gameTime;
         internal static readonly List<SceneData> scenes = new List<SceneData>();

@@ -40,6 +40,7 @@ public static class BC21ADLib
 	public static void ReqADEnd()
 	{
 		Debug.Log("bc21ad: end ad, exit");
+		EngineHost.Report("popup", "end ad");
 		EngineHost.Quit();
 	}
 }

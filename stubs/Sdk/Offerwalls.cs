@@ -10,16 +10,9 @@ using UnityEngine;
 /// </summary>
 internal static class OfferwallPoints
 {
-	static int? earned;
-
 	static int Earned
 	{
-		get
-		{
-			if (earned == null)
-				earned = int.TryParse(Environment.GetEnvironmentVariable("GAME_OFFERWALL_POINTS"), out int n) && n > 0 ? n : 0;
-			return earned.Value;
-		}
+		get { return int.TryParse(Environment.GetEnvironmentVariable("GAME_OFFERWALL_POINTS"), out int n) && n > 0 ? n : 0; }
 	}
 
 	public static int Get(string wall) { return PlayerPrefs.GetInt("Offerwall.Points." + wall, 0); }

@@ -1,0 +1,220 @@
+// JOBS.md 9 and 10: the prologue into the Room, and the Room's parts.
+using System.Globalization;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class PrologueRoomTests
+{
+	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
+
+	static bool Shown(string path)
+	{
+		GameObject go = GameHost.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	/// <summary>Touches the prologue on until PATH shows; step 3's noise texts need real time to pass.</summary>
+	static void PlayUntil(GameHost host, string path)
+	{
+		for (int i = 0; i < 300 && !Shown(path); i++)
+		{
+			host.Run("tap Prologue OnTouchUI");
+			host.Run("wait 1");
+			if (Shown("Prologue/ObjectStep3"))
+				Thread.Sleep(50);
+		}
+		Assert.True(Shown(path), path);
+	}
+
+	/// <summary>A new game set to DAY (edit panel, which also marks the prologue done) entered into the Room.</summary>
+	static GameHost Room(int day = 0, bool gold = false)
+	{
+		GameHost host = Play.Launch();
+		host.Do("tap Main OnEdit", "set Main/Edit/SliderDay " + ((day + 0.5f) / 15f).ToString(CultureInfo.InvariantCulture), "tap Main/Edit OnDayValueChange");
+		if (gold)
+			host.Run("tap Main/Edit OnAddGold");
+		host.Do("back", "tap Main OnGameStart", "wait 3");
+		return host;
+	}
+
+	static string Label(string path)
+	{
+		return GameHost.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static string SpriteName(string path)
+	{
+		return GameHost.Find(path).GetComponent<UI2DSprite>().sprite2D.name;
+	}
+
+	[Fact]
+	public void PrologueEndsInTheRoomWithTheNameUsedInLaterTalk()
+	{
+		GameHost host = Play.Launch();
+		host.Do("tap Main OnGameStart", "wait 1");
+		Assert.Contains("label Prologue/ObjectStep1/LabelStep1Text: ", host.Show());
+		PlayUntil(host, "Prologue/ObjectNameInput");
+		Assert.Contains("My name is Robi.", host.Do("type Prologue/InputName Robi", "tap Prologue/ObjectNameInput OnNameInput", "wait 1", "show"));
+		PlayUntil(host, "Prologue/ObjectConfirm");
+		string screen = host.Do("tap Prologue/ObjectConfirm OnNext", "wait 3", "show");
+		Assert.Contains("scene: Room", screen);
+		Assert.Contains("label Room/Infomation/LabelName: Robi", screen);
+		Assert.True(User.GetPrologue());
+		screen = host.Do("tap Room OnStory", "wait 6", "tap Talk OnTouchUI", "wait 2", "show");
+		Assert.Contains("LabelName: Robi", screen);
+	}
+
+	[Fact]
+	public void EmptyOrBlankNameBringsTheMessageBox()
+	{
+		GameHost host = Play.Launch();
+		host.Do("tap Main OnEdit", "tap Main/Edit OnSkip", "back", "tap Main OnGameStart", "wait 1", "tap Prologue/BtnSkip OnSkip");
+		Assert.Contains("label Base/MessageBox/LabelText: Please enter a name.", host.Do("tap Prologue/ObjectNameInput OnNameInput", "show"));
+		host.Run("tap Base/MessageBox OnClose");
+		GameHost.Find("Prologue/InputName").GetComponent<UIInput>().value = "   ";
+		Assert.Contains("layers: MessageBox", host.Do("tap Prologue/ObjectNameInput OnNameInput", "show"));
+		Assert.False(User.GetPrologue());
+	}
+
+	[Fact]
+	public void BackAsksAndYesLeavesToMain()
+	{
+		GameHost host = Play.Launch();
+		System.Console.Error.WriteLine("DBG1 " + host.Show());
+		System.Console.Error.WriteLine("DBG2 " + host.Run("tap Main OnGameStart"));
+		host.Do("wait 2");
+		string screen = host.Do("back", "show");
+		System.Console.Error.WriteLine("DBG3 " + screen);
+		System.Console.Error.WriteLine("DBG4 " + host.Do("wait 1", "show"));
+		System.Console.Error.WriteLine("DBG5 " + host.Do("back", "wait 1", "show"));
+		Assert.Contains("label Base/MessageBox/LabelText: Leave the prologue and go back to the title?", screen);
+		Assert.Contains("scene: Prologue", host.Do("tap Base/MessageBox OnNo", "wait 1", "show"));
+		Assert.Contains("scene: Main", host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "show"));
+	}
+
+	[Fact]
+	public void SkipShowsOnlyAfterAnEndingAndGoesToTheNameBox()
+	{
+		GameHost host = Play.Launch();
+		host.Do("tap Main OnGameStart", "wait 1");
+		Assert.StartsWith("refused", host.Run("tap Prologue/BtnSkip OnSkip"));
+		host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "tap Main OnEdit", "tap Main/Edit OnSkip", "back");
+		host.Do("tap Main OnGameStart", "wait 1", "tap Prologue/BtnSkip OnSkip");
+		Assert.True(Shown("Prologue/ObjectNameInput"));
+		Assert.False(Shown("Prologue/ObjectStep1"));
+		string screen = host.Do("type Prologue/InputName Mina", "tap Prologue/ObjectNameInput OnNameInput", "wait 3", "show");
+		Assert.Contains("label Room/Infomation/LabelName: Mina", screen);
+	}
+
+	[Fact]
+	public void ShopBuyTakesGoldRaisesTheStatWearsAndSharesOrRefusesWithTooLittleGold()
+	{
+		GameHost host = Room();
+		string hair = "Room/RepairContent/CostumeItems/0/hair";
+		host.Do("tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2");
+		int gold = Play.Gold();
+		string screen = host.Do("tap " + hair + "/Buy OnBuy", "tap Base/ItemBuy OnBuy", "wait 2", "show");
+		Assert.Equal(gold - 50, Play.Gold());
+		Assert.Contains("label Room/RepairItems/0/LabelParam: 30", screen);
+		Assert.Contains("label Base/TwitterShare/LabelDesc: -Bob Cut", screen);
+		Assert.True(Shown(hair + "/UnEquip"));
+		Assert.EndsWith("/" + User.GetHeroinEquipHairFileName(), SpriteName("Room/Heroin/SpriteHair"));
+		Assert.NotEqual("g1_hair_1", User.GetHeroinEquipHairFileName());
+		host.Do("tap Base/TwitterShare OnClose", "tap " + hair + "/UnEquip OnUnEquip", "wait 2");
+		Assert.True(Shown(hair + "/Equip"));
+		Assert.EndsWith("/g1_hair_1", SpriteName("Room/Heroin/SpriteHair"));
+		host.Do("tap " + hair + "/Equip OnEquip");
+		Assert.True(Shown(hair + "/UnEquip"));
+		screen = host.Do("tap Room/RepairContent/CostumeItems/5/body/Buy OnBuy", "tap Base/ItemBuy OnBuy", "show");
+		Assert.Contains("label Base/MessageBox/LabelText: " + Strings.STRING_ROW_GOLD, screen);
+		Assert.Equal(gold - 50, Play.Gold());
+	}
+
+	[Fact]
+	public void CoupleLookBuyEquipsAndChangesHisDress()
+	{
+		GameHost host = Room(gold: true);
+		string item = "Room/RepairContent/ManItems/0";
+		host.Do("tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2");
+		int gold = Play.Gold();
+		Assert.Contains("TwitterShare", host.Do("tap " + item + "/Buy OnBuy", "tap Base/ItemBuy OnBuy", "show"));
+		Assert.Equal(gold - 100, Play.Gold());
+		Assert.Equal("couple_1", User.GetManEquipItem(0));
+		host.Do("tap Base/TwitterShare OnClose", "tap " + item + "/UnEquip OnUnEquip");
+		Assert.Equal("", User.GetManEquipItem(0));
+		Assert.True(Shown("Room/ManChangeDress"));
+		Assert.EndsWith("/b1_set_1", SpriteName("Room/ManChangeDress/Character/SpriteSet"));
+		host.Run("wait 3");
+		Assert.False(Shown("Room/ManChangeDress"));
+		host.Run("tap " + item + "/Equip OnEquip");
+		Assert.EndsWith("/b1_set_2", SpriteName("Room/ManChangeDress/Character/SpriteSet"));
+		Assert.True(Shown(item + "/UnEquip"));
+	}
+
+	[Fact]
+	public void ChipBuyThenTheHeroinSpeaksThatEmotion()
+	{
+		GameHost host = Room();
+		string chip = "Room/StatusContent/ChipItems/0";
+		var lines = Singleton<JsonDataManager>.Instance.GetEmotion(0);
+		host.Do("tap Room/Premium OnClose", "tap Room OnMoveStatus", "wait 3");
+		int gold = Play.Gold();
+		host.Do("tap " + chip + "/ObjectBuy OnBuy", "tap Base/ItemBuy OnBuy");
+		Assert.Equal(gold - 20, Play.Gold());
+		Assert.Equal(Strings.EMOTION_NAME[1], Label("Room/Emotion/LabelText"));
+		Assert.Contains(Label("Room/Heroin/LabelText"), lines);
+		string first = Label("Room/Heroin/LabelText");
+		host.Do("tap Room OnTouchUI", "tap " + chip + "/ObjectTalk OnTalk");
+		Assert.True(Shown("Room/Heroin/ObjectMessageBox"));
+		Assert.Contains(Label("Room/Heroin/LabelText"), lines);
+		Assert.NotEqual(first, Label("Room/Heroin/LabelText"));
+	}
+
+	[Fact]
+	public void StatusShowsMemoryAndBodyTemperatureAndLikeabilityPerMan()
+	{
+		GameHost host = Room(day: 3);
+		User.SetBodyTempCheckList(0, true);
+		User.AddHeroinStat(0, 30);
+		User.AddManPoint(1, 9);
+		string screen = host.Do("tap Room/Premium OnClose", "tap Base/MessageBox OnNo", "tap Room OnMoveStatus", "wait 3", "show");
+		Assert.Contains("label Room/SpinMemory/LabelText: 20%", screen);
+		Assert.Contains("label Room/SpinBodyTemp/LabelText: 1.3℃", screen);
+		screen = host.Do("tap Room OnLoveProcess", "wait 3", "show");
+		Assert.Contains("label Room/Likeability/Items/0/LabelPercent: 20%", screen);
+		Assert.Contains("label Room/Likeability/Items/1/LabelPercent: 10%", screen);
+		Assert.Contains("label Room/Likeability/Items/5/LabelPercent: ???", screen);
+	}
+
+	[Fact]
+	public void PremiumOpensByItselfUntilDontShowIsChecked()
+	{
+		GameHost host = Room();
+		Assert.True(Shown("Room/Premium"));
+		host.Do("tap Room/Premium OnClose", "back", "wait 2", "tap Main OnGameStart", "wait 3");
+		Assert.True(Shown("Room/Premium"));
+		host.Do("tap Room/Premium OnCheck", "tap Room/Premium OnClose", "back", "wait 2", "tap Main OnGameStart", "wait 3");
+		Assert.False(Shown("Room/Premium"));
+		Assert.False(User.GetPremiumAutoPopup());
+	}
+
+	[Fact]
+	public void ReviewIsAskedOnTheThirdStoryDay()
+	{
+		typeof(SceneRoom).GetField("_isReview", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		GameHost host = Room(day: 3);
+		Assert.Contains("label Base/MessageBox/LabelText: Do you enjoy the story?", host.Show());
+		Assert.Contains("url: https://goo.gl/iFsU8y", host.Do("tap Base/MessageBox OnYes", "show"));
+		Assert.True(User.IsReview());
+	}
+
+	[Fact]
+	public void StoryGoesWhereTheCurrentStepSays()
+	{
+		GameHost host = Room();
+		User.SetStoryData(4, 1);
+		Assert.Contains("scene: Contest", host.Do("tap Room/Premium OnClose", "tap Room OnStory", "wait 2", "show"));
+	}
+}

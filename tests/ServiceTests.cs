@@ -1,0 +1,181 @@
+// JOBS.md 5-8 and 18-20 (issues 6 and 7): the gold screen, social events, promo codes, the time event, purchases,
+// offerwalls and share rewards, through the game's screens, the SDK stand-ins and the stub server.
+using System;
+using Xunit;
+
+public class ServiceTests
+{
+	const string Coupon = "Main/Parent_Layer/PromoCode_Global_Prefab(Clone)";
+	const string Gold = "Base/GoldAndEvent";
+
+	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
+
+	/// <summary>Runs each command in turn; returns what the last one printed (Play.Do runs only the last one).</summary>
+	static string Steps(GameHost host, params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands)
+			output = host.Run(command);
+		return output;
+	}
+
+	/// <summary>Types CODE into a new promo code popup and uses it; returns the screen, then closes what is left.</summary>
+	static string UseCode(GameHost host, string code)
+	{
+		string screen = Steps(host, "tap Main OnPromoCode", "type " + Coupon + "/LabelCoupon " + code, "tap " + Coupon + " OnCouponUse", "wait 1", "show");
+		Steps(host, "tap " + Coupon + " OnClose", "wait 1");
+		return screen;
+	}
+
+	/// <summary>From Main to the Room (the edit panel's day change marks the prologue seen); the premium offer opens.</summary>
+	static void ToRoom(GameHost host)
+	{
+		Steps(host, "tap Main OnEdit", "tap Main/Edit OnDayValueChange", "tap Main OnGameStart", "wait 5");
+	}
+
+	[Fact]
+	public void PromoCodePaysGoldOnceThenAnswersUsed()
+	{
+		GameHost host = Play.Launch();
+		int gold = Play.Gold();
+		Assert.Contains("toast: Coupon reward: 100", UseCode(host, "GOLD-0100-FREE"));
+		Assert.Equal(gold + 100, Play.Gold());
+		Assert.Contains("toast: This coupon has already been used.", UseCode(host, "GOLD0100FREE"));
+		Assert.Equal(gold + 100, Play.Gold());
+	}
+
+	[Fact]
+	public void PromoCodeErrorsEachHaveTheirToast()
+	{
+		GameHost host = Play.Launch();
+		int gold = Play.Gold();
+		Assert.Contains("toast: This coupon code is not valid.", UseCode(host, "NOPE-0000-0000"));
+		UseCode(host, "LUCK-0001-GOLD");
+		UseCode(host, "LUCK-0002-GOLD");
+		Assert.Contains("toast: You cannot use any more coupons of this kind.", UseCode(host, "LUCK-0003-GOLD"));
+		Assert.DoesNotContain("toast:", UseCode(host, ""));
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+		Assert.Contains("toast: No network connection.", UseCode(host, "GOLD-0100-FREE"));
+		Assert.Equal(gold + 100, Play.Gold());
+	}
+
+	[Fact]
+	public void TimeEventIsPaidOnce()
+	{
+		string dir = Play.NewDataDir();
+		GameHost host = Play.Launch(dir);
+		Assert.Contains("label Main/TimeEvent_/LabelText: + 30", host.Show());
+		int gold = Play.Gold();
+		Assert.True(gold >= 10 + 30);
+		host = Play.Launch(dir);
+		Assert.DoesNotContain("TimeEvent_", host.Show());
+		Assert.Equal(gold, Play.Gold());
+	}
+
+	[Fact]
+	public void GoldScreenVideosPayEightGoldUpToFive()
+	{
+		GameHost host = Play.Launch();
+		int gold = Play.Gold();
+		Steps(host, "tap Main OnEvent", "wait 1", "tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
+		Assert.Equal(gold + 8, Play.Gold());
+		Assert.Contains("label " + Gold + "/LabelGold: " + (gold + 8), host.Show());
+		Assert.Contains("LabelVideoCount: 1/5", host.Show());
+		for (int i = 0; i < 4; i++)
+			Steps(host, "tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
+		Assert.Contains("LabelVideoCount: 5/5", host.Show());
+		Assert.StartsWith("refused", host.Run("tap " + Gold + "/ObjectVideoButton OnVideoView"));
+		Assert.True(GameHost.Find(Gold + "/ObjectVideoComplete").activeInHierarchy);
+		Assert.Equal(gold + 40, Play.Gold());
+	}
+
+	[Fact]
+	public void SocialEventsPayOnceAndShowComplete()
+	{
+		GameHost host = Play.Launch();
+		int gold = Play.Gold();
+		Steps(host, "tap Main OnEvent", "wait 1", "tap " + Gold + "/SocialEventItems/0/ObjectJoin OnJoin", "wait 1");
+		Assert.Contains("post: ", host.Show());
+		for (int i = 1; i < 5; i++)
+			Steps(host, "tap " + Gold + "/SocialEventItems/" + i + "/ObjectJoin OnJoin", "wait 1");
+		string screen = host.Show();
+		Assert.Contains("url: https://twitter.example/gamestudio", screen);
+		Assert.Contains("url: https://story.kakao.example/ch/gamestudio", screen);
+		Assert.Equal(gold + 10 + 4 * 5, Play.Gold());
+		Assert.StartsWith("refused", host.Run("tap " + Gold + "/SocialEventItems/0/ObjectJoin OnJoin"));
+		Assert.True(GameHost.Find(Gold + "/SocialEventItems/4/ObjectComplete").activeInHierarchy);
+	}
+
+	[Fact]
+	public void PurchaseStaysUnpaid()
+	{
+		GameHost host = Play.Launch();
+		int gold = Play.Gold();
+		Steps(host, "tap Main OnEvent", "wait 1", "tap " + Gold + "/InappItems/0 OnBuy", "wait 3");
+		Assert.Equal(gold, Play.Gold());
+		Assert.False(User.GetBuyInappId("robot_re_gold100_en_1000"));
+		Assert.True(BecomeAdPlugin.Instance.isUseBecomeAd());
+	}
+
+	[Fact]
+	public void PaidPurchaseGrantsThePremiumPackage()
+	{
+		GameHost host = Play.Launch();
+		ToRoom(host);
+		int gold = Play.Gold();
+		AndroidInAppPurchaseManager.TestStorePays = true;
+		try
+		{
+			Steps(host, "tap Room/Premium/PremiumPackage/ObjectBuyBefore OnBuy", "wait 3");
+		}
+		finally
+		{
+			AndroidInAppPurchaseManager.TestStorePays = false;
+		}
+		Assert.Equal(gold + 1000, Play.Gold());
+		Assert.True(User.IsBuyItem("hair_7") && User.IsBuyItem("body_7"));
+		Assert.True(User.GetBuyInappId("robot_re_premiumpck_en_10000"));
+		Assert.False(BecomeAdPlugin.Instance.isUseBecomeAd());
+		Assert.Contains("TwitterShare", host.Show());
+	}
+
+	[Fact]
+	public void OfferwallPaysPointsAndGivesTheAccessoryOnTheThirdUse()
+	{
+		GameHost host = Play.Launch();
+		Environment.SetEnvironmentVariable("GAME_OFFERWALL_POINTS", "7");
+		Steps(host, "tap Main OnAlbum", "wait 2");
+		int gold = Play.Gold();
+		for (int i = 1; i <= 3; i++)
+		{
+			Assert.DoesNotContain("TwitterShare", host.Show());
+			Steps(host, "tap Album/TopBar OnGoldFree" + i, "wait 1", "pause", "resume", "wait 1");
+			Assert.Contains("You got 7 hearts from the free charge!", host.Show());
+			Steps(host, "tap Base/MessageBox OnClose", "wait 1");
+		}
+		Assert.Equal(gold + 21, Play.Gold());
+		Assert.True(User.IsBuyItem("acc_4"));
+		Assert.False(User.IsBuyItem("acc_5"));
+		Assert.Contains("layers: TwitterShare", host.Show());
+	}
+
+	[Fact]
+	public void ShareOfABoughtOutfitPaysFiveGoldOnce()
+	{
+		GameHost host = Play.Launch();
+		ToRoom(host);
+		Steps(host, "tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2", "tap Room/RepairContent/CostumeItems/0/hair OnBuy",
+			"wait 1", "tap Base/ItemBuy OnBuy", "wait 4");
+		int gold = Play.Gold();
+		Steps(host, "tap Base/TwitterShare OnTwitter", "wait 2");
+		string screen = host.Show();
+		Assert.Contains("post: ", screen);
+		Assert.Contains("Shared! 5 hearts were added.", screen);
+		Assert.Equal(gold + 5, Play.Gold());
+		Steps(host, "tap Base/MessageBox OnClose", "tap Base/TwitterShare OnTwitter", "wait 1");
+		screen = host.Show();
+		Assert.Contains("You already got the reward for this share.", screen);
+		Assert.DoesNotContain("post: ", screen);
+		Assert.Equal(gold + 5, Play.Gold());
+	}
+}
