@@ -10,7 +10,7 @@ public class UISpinGage : MonoBehaviour
 
     public float Max;
 
-    void Start()
+    void Awake()
     {
         LabelText.SetNumber(0);
         SpriteSpin.fillAmount = 0;

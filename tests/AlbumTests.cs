@@ -14,19 +14,10 @@ public class AlbumTests
 	{
 		GameHost host = Play.Launch();
 		open?.Invoke();
-		Go(host, "tap Main OnAlbum", "wait 2");
+		host.Do("tap Main OnAlbum", "wait 2");
 		if (man >= 0)
-			Go(host, "tap Album/FolderItems/" + man + " OnTouch", "wait 1");
+			host.Do("tap Album/FolderItems/" + man + " OnTouch", "wait 1");
 		return host;
-	}
-
-	/// <summary>Each command in turn (Play.Do's Select+LastOrDefault runs only the last one).</summary>
-	static string Go(GameHost host, params string[] commands)
-	{
-		string last = "";
-		foreach (string command in commands)
-			last = host.Run(command);
-		return last;
 	}
 
 	static string Tile(int memory) => "tap Album/Infomation/Items/" + memory + "/Collider OnTouch";
@@ -49,11 +40,11 @@ public class AlbumTests
 		string[] names = { "ep_datemini_3", "ep_datefull_3", "ep_endingfull_3" };
 		for (int m = 0; m < 3; m++)
 		{
-			screen = Go(host, Tile(m), "wait 1", "show");
+			screen = host.Do(Tile(m), "wait 1", "show");
 			Assert.Contains("layers: Illust, Infomation", screen);
 			Assert.Contains("label Base/Illust/Twitter/LabelPrice: +5", screen);
 			Assert.Equal(names[m], Illustration);
-			Go(host, "tap Base/Illust OnClose", "wait 1");
+			host.Do("tap Base/Illust OnClose", "wait 1");
 		}
 	}
 
@@ -63,7 +54,7 @@ public class AlbumTests
 		GameHost host = AlbumOf(0);
 		Assert.Equal("refused: Album/FolderItems/5 is disabled", host.Run("tap Album/FolderItems/5 OnTouch"));
 		Assert.Equal("refused: Album/Infomation/Items/1 is disabled", host.Run("tap Album/Infomation/Items/1 OnTouch"));
-		string screen = Go(host, Tile(1), "wait 1", "show");
+		string screen = host.Do(Tile(1), "wait 1", "show");
 		Assert.Contains("layers: MessageBox, Infomation", screen);
 		Assert.Contains("label Base/MessageBox/LabelText: Go on a special date with Leo to open this memory.", screen);
 	}
@@ -73,10 +64,10 @@ public class AlbumTests
 	{
 		GameHost host = AlbumOf(1, () => User.SetManMemoryClear(1, Integers.Memory.DATE_MINICUT, true));
 		int gold = Play.Gold();
-		string screen = Go(host, Tile(0), "wait 1", "tap Base/Illust/Twitter OnTwitter", "wait 1", "show");
+		string screen = host.Do(Tile(0), "wait 1", "tap Base/Illust/Twitter OnTwitter", "wait 1", "show");
 		Assert.Contains("post: ", screen);
 		Assert.Equal(gold + 5, Play.Gold());
-		Go(host, "tap Base/MessageBox OnClose", "tap Base/Illust OnClose", "wait 1", Tile(0), "wait 1");
+		host.Do("tap Base/MessageBox OnClose", "tap Base/Illust OnClose", "wait 1", Tile(0), "wait 1");
 		Assert.Equal("refused: Base/Illust/Twitter is not shown", host.Run("tap Base/Illust/Twitter OnTwitter"));
 		Assert.DoesNotContain("LabelPrice", host.Show());
 		Assert.Equal(gold + 5, Play.Gold());
@@ -86,12 +77,12 @@ public class AlbumTests
 	public void EpilogueTilePlaysTheEpilogueInAlbumModeAndComesBack()
 	{
 		GameHost host = AlbumOf(2, () => User.SetManMemoryClear(2, Integers.Memory.EPILOGUE, true));
-		Assert.Contains("stack: Base > Album > Epilogue", Go(host, Tile(3), "wait 2", "show"));
+		Assert.Contains("stack: Base > Album > Epilogue", host.Do(Tile(3), "wait 2", "show"));
 		for (int i = 0; i < 3; i++)
 		{
-			Go(host, "tap Epilogue/ButtonImages/" + i + " OnTouchItem", "wait 1");
+			host.Do("tap Epilogue/ButtonImages/" + i + " OnTouchItem", "wait 1");
 			for (int k = 0; k < 4; k++)
-				Go(host, "wait 2", "tap Epilogue OnTouchStory");
+				host.Do("wait 2", "tap Epilogue OnTouchStory");
 			host.Run("wait 1");
 		}
 		string screen = host.Show();
@@ -103,11 +94,11 @@ public class AlbumTests
 	public void SecretIllustrationOpensOnlyAfterTheSoloEnding()
 	{
 		GameHost host = AlbumOf(-1);
-		string screen = Go(host, "tap Album/Btn_Solo OnSecretIllust", "wait 1", "show");
+		string screen = host.Do("tap Album/Btn_Solo OnSecretIllust", "wait 1", "show");
 		Assert.Contains("label Base/MessageBox/LabelText: The secret illustration opens after the solo ending.", screen);
-		Go(host, "tap Base/MessageBox OnClose", "wait 1");
+		host.Do("tap Base/MessageBox OnClose", "wait 1");
 		User.SetSoloEnding(true);
-		Assert.Contains("layers: Illust\n", Go(host, "tap Album/Btn_Solo OnSecretIllust", "wait 1", "show"));
+		Assert.Contains("layers: Illust\n", host.Do("tap Album/Btn_Solo OnSecretIllust", "wait 1", "show"));
 		Assert.Equal("kakao_reward", Illustration);
 	}
 }

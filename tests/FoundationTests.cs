@@ -28,7 +28,6 @@ public class FoundationTests
 	public void LayersStackQueueAndCloseOnBack()
 	{
 		GameHost host = Room();
-		Console.Error.WriteLine("E>> " + host.Show());
 		SceneRoom room = GameHost.Find("Room").GetComponent<SceneRoom>();
 		LayerMessageBox box = GameHost.Find("Base/MessageBox").GetComponent<LayerMessageBox>();
 		Assert.Equal(new[] { "Premium" }, GameHost.OpenLayers());	// the room opens the offer itself
@@ -122,6 +121,7 @@ public class FoundationTests
 		host.Do("tap Talk/Layer_Item OnClose", "wait 0.1");
 		Assert.Equal("Layer_Item", Top());	// "ItemScaleDown" still plays
 		host.Run("wait 0.5");
+		Console.Error.WriteLine("H>> " + host.Show());
 		Assert.Null(Top());
 		Assert.Contains("label Talk/TalkBox/LabelNormalText: Leo leaves a small toolbox as a gift.", host.Show());
 	}
@@ -155,7 +155,7 @@ public class FoundationTests
 				: top != null ? new[] { "tap Talk/" + top + " OnClose", "tap Base/" + top + " OnClose" }
 				: new[] { "Talk/TalkBox", "Talk/LayoutCharacter/0/ObjectMessageBox", "Talk/LayoutCharacter/1/ObjectMessageBox",
 					"Talk/LayoutCharacter/2/ObjectMessageBox" }.Select(p => "tap " + p + " OnTouchBox").ToArray();
-			taps.FirstOrDefault(tap => host.Run(tap) == "");
+			Console.Error.WriteLine("G>> " + top + " " + taps.FirstOrDefault(tap => host.Run(tap) == "") + " | " + string.Join("|", host.Show().Split('\n').Where(l => !l.StartsWith("label Room") && !l.Contains("GoldBar") && !l.Contains("TopBar"))));
 			host.Run("wait 1");
 		}
 		Assert.Equal("Base > Room", string.Join(" > ", GameHost.SceneStack()));

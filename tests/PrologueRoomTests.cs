@@ -82,13 +82,8 @@ public class PrologueRoomTests
 	public void BackAsksAndYesLeavesToMain()
 	{
 		GameHost host = Play.Launch();
-		System.Console.Error.WriteLine("DBG1 " + host.Show());
-		System.Console.Error.WriteLine("DBG2 " + host.Run("tap Main OnGameStart"));
-		host.Do("wait 2");
+		host.Do("tap Main OnGameStart", "wait 2");
 		string screen = host.Do("back", "show");
-		System.Console.Error.WriteLine("DBG3 " + screen);
-		System.Console.Error.WriteLine("DBG4 " + host.Do("wait 1", "show"));
-		System.Console.Error.WriteLine("DBG5 " + host.Do("back", "wait 1", "show"));
 		Assert.Contains("label Base/MessageBox/LabelText: Leave the prologue and go back to the title?", screen);
 		Assert.Contains("scene: Prologue", host.Do("tap Base/MessageBox OnNo", "wait 1", "show"));
 		Assert.Contains("scene: Main", host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "show"));

@@ -136,7 +136,9 @@ public class ServiceTests
 		Assert.True(User.IsBuyItem("hair_7") && User.IsBuyItem("body_7"));
 		Assert.True(User.GetBuyInappId("robot_re_premiumpck_en_10000"));
 		Assert.False(BecomeAdPlugin.Instance.isUseBecomeAd());
-		Assert.Contains("TwitterShare", host.Show());
+		// the share popup waits for the offer to close
+		Steps(host, "tap Room/Premium OnClose", "wait 1");
+		Assert.Contains("layers: TwitterShare", host.Show());
 	}
 
 	[Fact]
