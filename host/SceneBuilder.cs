@@ -70,7 +70,11 @@ public static class SceneBuilder
 				string[] key = rule[2].Split('.');
 				Component component = at.GetComponent(FindType(key[0]));
 				FieldInfo field = component.GetType().GetField(key[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				field.SetValue(component, Value(string.Join(" ", rule.Skip(3)), field.FieldType));
+				PropertyInfo property = component.GetType().GetProperty(key[1]);
+				if (field != null)
+					field.SetValue(component, Value(string.Join(" ", rule.Skip(3)), field.FieldType));
+				else
+					property.SetValue(component, Value(string.Join(" ", rule.Skip(3)), property.PropertyType));
 			}
 		}
 		root.SetActive(true);

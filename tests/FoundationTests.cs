@@ -201,12 +201,18 @@ public class FoundationTests
 	[Fact]
 	public void Debug1()
 	{
-		GameHost host = Play.Launch();
-		Singleton<UserInfoManager>.Instance.SetPrologue(true);
-		Console.Error.WriteLine("A>> " + host.Run("tap Main OnGameStart"));
-		Console.Error.WriteLine("B>> " + string.Join("|", host.Show().Split('\n').Where(l => !l.StartsWith("label Room"))));
-		host.Run("wait 3");
-		Console.Error.WriteLine("D>> " + (GameHost.Find("Room") == null) + " " + (GameHost.Find("Base/MessageBox") == null)+ " " + host.Run("tree Base"));
-		Console.Error.WriteLine("C>> " + string.Join("|", host.Show().Split('\n').Where(l => !l.StartsWith("label Room"))));
+		GameHost host = Room();
+		host.Do("tap Room/Premium OnClose", "tap Room OnStory", "wait 5");
+		GameObject talk = GameHost.Find("Talk");
+		Console.Error.WriteLine("D>> " + string.Join(",", talk.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + talk.activeInHierarchy);
+		var eh = typeof(GameObject).Assembly.GetType("UnityEngine.EngineHost");
+		var fm = eh.GetMethod("FindMethod", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		Console.Error.WriteLine("X>> " + fm.Invoke(null, new object[] { typeof(SceneTalk), "LoadTalkData", 1 }) + " / " + typeof(SceneTalk).GetMethod("LoadTalkData"));
+		var dm = eh.GetMethod("Dispatch", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+		Console.Error.WriteLine("Y>> " + dm.Invoke(null, new object[] { talk, "LoadTalkData", 0, true }));
+		talk.SendMessage("LoadTalkData", 0);
+		Console.Error.WriteLine("E>> " + host.Show());
+		talk.GetComponent<SceneTalk>().LoadTalkData(0);
+		Console.Error.WriteLine("F>> " + host.Show());
 	}
 }

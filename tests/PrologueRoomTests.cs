@@ -39,15 +39,9 @@ public class PrologueRoomTests
 		return host;
 	}
 
-	static string Label(string path)
-	{
-		return GameHost.Find(path).GetComponent<UILabel>().text;
-	}
+	static string Label(string path) { return GameHost.Find(path).GetComponent<UILabel>().text; }
 
-	static string SpriteName(string path)
-	{
-		return GameHost.Find(path).GetComponent<UI2DSprite>().sprite2D.name;
-	}
+	static string SpriteName(string path) { return GameHost.Find(path).GetComponent<UI2DSprite>().sprite2D.name; }
 
 	[Fact]
 	public void PrologueEndsInTheRoomWithTheNameUsedInLaterTalk()
@@ -62,8 +56,7 @@ public class PrologueRoomTests
 		Assert.Contains("scene: Room", screen);
 		Assert.Contains("label Room/Infomation/LabelName: Robi", screen);
 		Assert.True(User.GetPrologue());
-		screen = host.Do("tap Room OnStory", "wait 6", "tap Talk OnTouchUI", "wait 2", "show");
-		Assert.Contains("LabelName: Robi", screen);
+		Assert.Contains("LabelName: Robi", host.Do("tap Room OnStory", "wait 6", "tap Talk OnTouchUI", "wait 2", "show"));
 	}
 
 	[Fact]
@@ -83,8 +76,7 @@ public class PrologueRoomTests
 	{
 		GameHost host = Play.Launch();
 		host.Do("tap Main OnGameStart", "wait 2");
-		string screen = host.Do("back", "show");
-		Assert.Contains("label Base/MessageBox/LabelText: Leave the prologue and go back to the title?", screen);
+		Assert.Contains("label Base/MessageBox/LabelText: Leave the prologue and go back to the title?", host.Do("back", "show"));
 		Assert.Contains("scene: Prologue", host.Do("tap Base/MessageBox OnNo", "wait 1", "show"));
 		Assert.Contains("scene: Main", host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "show"));
 	}
@@ -99,8 +91,7 @@ public class PrologueRoomTests
 		host.Do("tap Main OnGameStart", "wait 1", "tap Prologue/BtnSkip OnSkip");
 		Assert.True(Shown("Prologue/ObjectNameInput"));
 		Assert.False(Shown("Prologue/ObjectStep1"));
-		string screen = host.Do("type Prologue/InputName Mina", "tap Prologue/ObjectNameInput OnNameInput", "wait 3", "show");
-		Assert.Contains("label Room/Infomation/LabelName: Mina", screen);
+		Assert.Contains("label Room/Infomation/LabelName: Mina", host.Do("type Prologue/InputName Mina", "tap Prologue/ObjectNameInput OnNameInput", "wait 3", "show"));
 	}
 
 	[Fact]
@@ -170,12 +161,12 @@ public class PrologueRoomTests
 	[Fact]
 	public void StatusShowsMemoryAndBodyTemperatureAndLikeabilityPerMan()
 	{
-		GameHost host = Room(day: 3);
+		GameHost host = Room(day: 2);
 		User.SetBodyTempCheckList(0, true);
 		User.AddHeroinStat(0, 30);
 		User.AddManPoint(1, 9);
-		string screen = host.Do("tap Room/Premium OnClose", "tap Base/MessageBox OnNo", "tap Room OnMoveStatus", "wait 3", "show");
-		Assert.Contains("label Room/SpinMemory/LabelText: 20%", screen);
+		string screen = host.Do("tap Room/Premium OnClose", "tap Room OnMoveStatus", "wait 3", "show");
+		Assert.Contains("label Room/SpinMemory/LabelText: 13%", screen);
 		Assert.Contains("label Room/SpinBodyTemp/LabelText: 1.3℃", screen);
 		screen = host.Do("tap Room OnLoveProcess", "wait 3", "show");
 		Assert.Contains("label Room/Likeability/Items/0/LabelPercent: 20%", screen);

@@ -10,27 +10,18 @@ public class ServiceTests
 
 	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
 
-	/// <summary>Runs each command in turn; returns what the last one printed (Play.Do runs only the last one).</summary>
-	static string Steps(GameHost host, params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output = host.Run(command);
-		return output;
-	}
-
 	/// <summary>Types CODE into a new promo code popup and uses it; returns the screen, then closes what is left.</summary>
 	static string UseCode(GameHost host, string code)
 	{
-		string screen = Steps(host, "tap Main OnPromoCode", "type " + Coupon + "/LabelCoupon " + code, "tap " + Coupon + " OnCouponUse", "wait 1", "show");
-		Steps(host, "tap " + Coupon + " OnClose", "wait 1");
+		string screen = host.Do("tap Main OnPromoCode", "type " + Coupon + "/LabelCoupon " + code, "tap " + Coupon + " OnCouponUse", "wait 1", "show");
+		host.Do("tap " + Coupon + " OnClose", "wait 1");
 		return screen;
 	}
 
 	/// <summary>From Main to the Room (the edit panel's day change marks the prologue seen); the premium offer opens.</summary>
 	static void ToRoom(GameHost host)
 	{
-		Steps(host, "tap Main OnEdit", "tap Main/Edit OnDayValueChange", "tap Main OnGameStart", "wait 5");
+		host.Do("tap Main OnEdit", "tap Main/Edit OnDayValueChange", "tap Main OnGameStart", "wait 5");
 	}
 
 	[Fact]
@@ -77,12 +68,12 @@ public class ServiceTests
 	{
 		GameHost host = Play.Launch();
 		int gold = Play.Gold();
-		Steps(host, "tap Main OnEvent", "wait 1", "tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
+		host.Do("tap Main OnEvent", "wait 1", "tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
 		Assert.Equal(gold + 8, Play.Gold());
 		Assert.Contains("label " + Gold + "/LabelGold: " + (gold + 8), host.Show());
 		Assert.Contains("LabelVideoCount: 1/5", host.Show());
 		for (int i = 0; i < 4; i++)
-			Steps(host, "tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
+			host.Do("tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
 		Assert.Contains("LabelVideoCount: 5/5", host.Show());
 		Assert.StartsWith("refused", host.Run("tap " + Gold + "/ObjectVideoButton OnVideoView"));
 		Assert.True(GameHost.Find(Gold + "/ObjectVideoComplete").activeInHierarchy);
@@ -94,10 +85,10 @@ public class ServiceTests
 	{
 		GameHost host = Play.Launch();
 		int gold = Play.Gold();
-		Steps(host, "tap Main OnEvent", "wait 1", "tap " + Gold + "/SocialEventItems/0/ObjectJoin OnJoin", "wait 1");
+		host.Do("tap Main OnEvent", "wait 1", "tap " + Gold + "/SocialEventItems/0/ObjectJoin OnJoin", "wait 1");
 		Assert.Contains("post: ", host.Show());
 		for (int i = 1; i < 5; i++)
-			Steps(host, "tap " + Gold + "/SocialEventItems/" + i + "/ObjectJoin OnJoin", "wait 1");
+			host.Do("tap " + Gold + "/SocialEventItems/" + i + "/ObjectJoin OnJoin", "wait 1");
 		string screen = host.Show();
 		Assert.Contains("url: https://twitter.example/gamestudio", screen);
 		Assert.Contains("url: https://story.kakao.example/ch/gamestudio", screen);
@@ -111,7 +102,7 @@ public class ServiceTests
 	{
 		GameHost host = Play.Launch();
 		int gold = Play.Gold();
-		Steps(host, "tap Main OnEvent", "wait 1", "tap " + Gold + "/InappItems/0 OnBuy", "wait 3");
+		host.Do("tap Main OnEvent", "wait 1", "tap " + Gold + "/InappItems/0 OnBuy", "wait 3");
 		Assert.Equal(gold, Play.Gold());
 		Assert.False(User.GetBuyInappId("robot_re_gold100_en_1000"));
 		Assert.True(BecomeAdPlugin.Instance.isUseBecomeAd());
@@ -126,7 +117,7 @@ public class ServiceTests
 		AndroidInAppPurchaseManager.TestStorePays = true;
 		try
 		{
-			Steps(host, "tap Room/Premium/PremiumPackage/ObjectBuyBefore OnBuy", "wait 3");
+			host.Do("tap Room/Premium/PremiumPackage/ObjectBuyBefore OnBuy", "wait 3");
 		}
 		finally
 		{
@@ -137,7 +128,7 @@ public class ServiceTests
 		Assert.True(User.GetBuyInappId("robot_re_premiumpck_en_10000"));
 		Assert.False(BecomeAdPlugin.Instance.isUseBecomeAd());
 		// the share popup waits for the offer to close
-		Steps(host, "tap Room/Premium OnClose", "wait 1");
+		host.Do("tap Room/Premium OnClose", "wait 1");
 		Assert.Contains("layers: TwitterShare", host.Show());
 	}
 
@@ -146,14 +137,14 @@ public class ServiceTests
 	{
 		GameHost host = Play.Launch();
 		Environment.SetEnvironmentVariable("GAME_OFFERWALL_POINTS", "7");
-		Steps(host, "tap Main OnAlbum", "wait 2");
+		host.Do("tap Main OnAlbum", "wait 2");
 		int gold = Play.Gold();
 		for (int i = 1; i <= 3; i++)
 		{
 			Assert.DoesNotContain("TwitterShare", host.Show());
-			Steps(host, "tap Album/TopBar OnGoldFree" + i, "wait 1", "pause", "resume", "wait 1");
+			host.Do("tap Album/TopBar OnGoldFree" + i, "wait 1", "pause", "resume", "wait 1");
 			Assert.Contains("You got 7 hearts from the free charge!", host.Show());
-			Steps(host, "tap Base/MessageBox OnClose", "wait 1");
+			host.Do("tap Base/MessageBox OnClose", "wait 1");
 		}
 		Assert.Equal(gold + 21, Play.Gold());
 		Assert.True(User.IsBuyItem("acc_4"));
@@ -166,15 +157,15 @@ public class ServiceTests
 	{
 		GameHost host = Play.Launch();
 		ToRoom(host);
-		Steps(host, "tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2", "tap Room/RepairContent/CostumeItems/0/hair OnBuy",
+		host.Do("tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2", "tap Room/RepairContent/CostumeItems/0/hair OnBuy",
 			"wait 1", "tap Base/ItemBuy OnBuy", "wait 4");
 		int gold = Play.Gold();
-		Steps(host, "tap Base/TwitterShare OnTwitter", "wait 2");
+		host.Do("tap Base/TwitterShare OnTwitter", "wait 2");
 		string screen = host.Show();
 		Assert.Contains("post: ", screen);
 		Assert.Contains("Shared! 5 hearts were added.", screen);
 		Assert.Equal(gold + 5, Play.Gold());
-		Steps(host, "tap Base/MessageBox OnClose", "tap Base/TwitterShare OnTwitter", "wait 1");
+		host.Do("tap Base/MessageBox OnClose", "tap Base/TwitterShare OnTwitter", "wait 1");
 		screen = host.Show();
 		Assert.Contains("You already got the reward for this share.", screen);
 		Assert.DoesNotContain("post: ", screen);
