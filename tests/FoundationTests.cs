@@ -121,7 +121,6 @@ public class FoundationTests
 		host.Do("tap Talk/Layer_Item OnClose", "wait 0.1");
 		Assert.Equal("Layer_Item", Top());	// "ItemScaleDown" still plays
 		host.Run("wait 0.5");
-		Console.Error.WriteLine("H>> " + host.Show());
 		Assert.Null(Top());
 		Assert.Contains("label Talk/TalkBox/LabelNormalText: Leo leaves a small toolbox as a gift.", host.Show());
 	}
@@ -150,12 +149,14 @@ public class FoundationTests
 		for (int i = 0; i < 80 && GameHost.SceneStack().Last() == "Talk"; i++)
 		{
 			string top = Top();
+			if (top == "ManLoveUp")
+				System.Threading.Thread.Sleep(1000);	// it refuses to close for a second of real time
 			string[] taps = top == "Layer_Answer" ? new[] { "tap Talk/Layer_Answer/Items/0 OnTouch" }
 				: top == "Layer_BetaReport" ? new[] { "tap Talk/Layer_BetaReport OnNext" }
 				: top != null ? new[] { "tap Talk/" + top + " OnClose", "tap Base/" + top + " OnClose" }
 				: new[] { "Talk/TalkBox", "Talk/LayoutCharacter/0/ObjectMessageBox", "Talk/LayoutCharacter/1/ObjectMessageBox",
 					"Talk/LayoutCharacter/2/ObjectMessageBox" }.Select(p => "tap " + p + " OnTouchBox").ToArray();
-			Console.Error.WriteLine("G>> " + top + " " + taps.FirstOrDefault(tap => host.Run(tap) == "") + " | " + string.Join("|", host.Show().Split('\n').Where(l => !l.StartsWith("label Room") && !l.Contains("GoldBar") && !l.Contains("TopBar"))));
+			taps.FirstOrDefault(tap => host.Run(tap) == "");
 			host.Run("wait 1");
 		}
 		Assert.Equal("Base > Room", string.Join(" > ", GameHost.SceneStack()));
@@ -185,7 +186,8 @@ public class FoundationTests
 		{
 			var lines = XmlParser.Read<TalkData>("Xml/EN/" + script);
 			Assert.NotEmpty(lines);
-			Assert.All(lines, l => Assert.True(Enum.IsDefined(typeof(TalkManager.TYPE), l.type), script));
+			if (!script.StartsWith("robot_prologue"))	// the prologue's own types are ScenePrologue's
+				Assert.All(lines, l => Assert.True(Enum.IsDefined(typeof(TalkManager.TYPE), l.type), script));
 			Assert.All(lines.Where(l => l.type == (int)TalkManager.TYPE.SELECT), l => Assert.True(
 				new[] { l.s_points, l.s_tags, l.s_golds }.All(c => c.Split('\n').Length == l.s_messages.Split('\n').Length), script));
 		}
@@ -197,22 +199,5 @@ public class FoundationTests
 					Assert.Contains(file, scripts);
 		foreach (DataQuest quest in data.GetQuestDatas())
 			Assert.Contains(quest.filename, scripts);
-	}
-	[Fact]
-	public void Debug1()
-	{
-		GameHost host = Room();
-		host.Do("tap Room/Premium OnClose", "tap Room OnStory", "wait 5");
-		GameObject talk = GameHost.Find("Talk");
-		Console.Error.WriteLine("D>> " + string.Join(",", talk.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + talk.activeInHierarchy);
-		var eh = typeof(GameObject).Assembly.GetType("UnityEngine.EngineHost");
-		var fm = eh.GetMethod("FindMethod", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-		Console.Error.WriteLine("X>> " + fm.Invoke(null, new object[] { typeof(SceneTalk), "LoadTalkData", 1 }) + " / " + typeof(SceneTalk).GetMethod("LoadTalkData"));
-		var dm = eh.GetMethod("Dispatch", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-		Console.Error.WriteLine("Y>> " + dm.Invoke(null, new object[] { talk, "LoadTalkData", 0, true }));
-		talk.SendMessage("LoadTalkData", 0);
-		Console.Error.WriteLine("E>> " + host.Show());
-		talk.GetComponent<SceneTalk>().LoadTalkData(0);
-		Console.Error.WriteLine("F>> " + host.Show());
 	}
 }

@@ -89,8 +89,7 @@ public class PrologueRoomTests
 		Assert.StartsWith("refused", host.Run("tap Prologue/BtnSkip OnSkip"));
 		host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "tap Main OnEdit", "tap Main/Edit OnSkip", "back");
 		host.Do("tap Main OnGameStart", "wait 1", "tap Prologue/BtnSkip OnSkip");
-		Assert.True(Shown("Prologue/ObjectNameInput"));
-		Assert.False(Shown("Prologue/ObjectStep1"));
+		Assert.True(Shown("Prologue/ObjectNameInput") && !Shown("Prologue/ObjectStep1"));
 		Assert.Contains("label Room/Infomation/LabelName: Mina", host.Do("type Prologue/InputName Mina", "tap Prologue/ObjectNameInput OnNameInput", "wait 3", "show"));
 	}
 
@@ -106,8 +105,7 @@ public class PrologueRoomTests
 		Assert.Contains("label Room/RepairItems/0/LabelParam: 30", screen);
 		Assert.Contains("label Base/TwitterShare/LabelDesc: -Bob Cut", screen);
 		Assert.True(Shown(hair + "/UnEquip"));
-		Assert.EndsWith("/" + User.GetHeroinEquipHairFileName(), SpriteName("Room/Heroin/SpriteHair"));
-		Assert.NotEqual("g1_hair_1", User.GetHeroinEquipHairFileName());
+		Assert.EndsWith("/g1_hair_2", SpriteName("Room/Heroin/SpriteHair"));
 		host.Do("tap Base/TwitterShare OnClose", "tap " + hair + "/UnEquip OnUnEquip", "wait 2");
 		Assert.True(Shown(hair + "/Equip"));
 		Assert.EndsWith("/g1_hair_1", SpriteName("Room/Heroin/SpriteHair"));
@@ -150,8 +148,8 @@ public class PrologueRoomTests
 		host.Do("tap " + chip + "/ObjectBuy OnBuy", "tap Base/ItemBuy OnBuy");
 		Assert.Equal(gold - 20, Play.Gold());
 		Assert.Equal(Strings.EMOTION_NAME[1], Label("Room/Emotion/LabelText"));
-		Assert.Contains(Label("Room/Heroin/LabelText"), lines);
 		string first = Label("Room/Heroin/LabelText");
+		Assert.Contains(first, lines);
 		host.Do("tap Room OnTouchUI", "tap " + chip + "/ObjectTalk OnTalk");
 		Assert.True(Shown("Room/Heroin/ObjectMessageBox"));
 		Assert.Contains(Label("Room/Heroin/LabelText"), lines);

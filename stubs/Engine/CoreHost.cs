@@ -350,10 +350,13 @@ namespace UnityEngine
                         m = null;
                 }
                 m ??= FindMethod(c.GetType(), method, 0);
+                // SendMessage(name, 0) binds to the SendMessageOptions overload: a lone optional parameter gets its default
+                if (m == null && !hasArg && (m = FindMethod(c.GetType(), method, 1)) != null && !m.GetParameters()[0].IsOptional)
+                    m = null;
                 if (m == null)
                     continue;
                 any = true;
-                Invoke(c, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                Invoke(c, m, m.GetParameters().Length == 1 ? new[] { hasArg ? arg : m.GetParameters()[0].DefaultValue } : null);
             }
             return any;
         }
