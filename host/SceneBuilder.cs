@@ -229,6 +229,12 @@ public static class SceneBuilder
 					case "set":
 						field.SetValue(component, Value(string.Join(" ", rule.Skip(2)), field.FieldType));
 						break;
+					case "under":
+						// `under KEY FIELD`: the field's object sits inside the object of FIELD of the same component
+						Transform box = Objects(component.GetType().GetField(rule[2]).GetValue(component)).First().transform;
+						foreach (GameObject go in Objects(value))
+							go.transform.SetParent(box, false);
+						break;
 					case "names":
 						// array elements named as the code reads them
 						GameObject[] items = Objects(value).ToArray();
