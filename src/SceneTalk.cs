@@ -509,6 +509,7 @@ public class SceneTalk : BCScene {
 		{
 			XmlTalkManager.Tag = tag;
 			UserInfoManager.Instance.SetStoryDataForTag(tag);
+			UserInfoManager.Instance.SetStoryDataForTagOn(_questTagOn);
 		}
 
 		TalkData talkData = XmlTalkManager.NextTalkData();

@@ -4,7 +4,7 @@ public class UIStoryButton : MonoBehaviour {
 	
 	public UILabel LabelText;
 
-	void Start() {
+	void OnEnable() {
 		
 		int storyDay = Singleton<UserInfoManager>.Instance.GetStoryDay();
 		
