@@ -39,7 +39,7 @@ public class EndingTests
 		Assert.Contains("label Contest/LabelHeroinTotalStatName: Total 100", screen);
 		Assert.Contains("label Contest/LabelN1TotalStatName: Total 85", screen);
 		screen = host.Do("tap Contest OnGo", "wait 2", "tap Talk/TopBar/BtnSkip OnSkip", "wait 10", "show");
-		Assert.Contains("you beat me", screen);
+		Assert.Contains("won! Everyone cheers for her.", screen);
 		Assert.Contains("layers: Layer_ContestGold", screen);
 		Assert.Contains("label Talk/Layer_ContestGold/LabelText: +10", screen);
 		Assert.All(Enumerable.Range(0, 6), i => Assert.Equal(10, User.GetManPoint(i)));
@@ -57,7 +57,7 @@ public class EndingTests
 		host.Do("tap Room OnStory", "wait 2", "tap Contest OnGo", "wait 1", "tap Contest/Layer_Warning OnNext", "wait 2");
 		Assert.Equal(0, User.GetContestValue());
 		Assert.Equal(1, User.GetN1Level());
-		Assert.Contains("I win this time.", host.Do("tap Talk/TopBar/BtnSkip OnSkip", "wait 1.5", "show"));
+		Assert.Contains("lost to Nova.", host.Do("tap Talk/TopBar/BtnSkip OnSkip", "wait 1.5", "show"));
 		Assert.Contains("scene: Room", host.Do("wait 8", "show"));
 		Assert.Equal(5, User.GetStoryDay());
 		Assert.Equal(0, User.GetManPoint(0));

@@ -122,7 +122,7 @@ public class FoundationTests
 		Assert.Equal("Layer_Item", Top());	// "ItemScaleDown" still plays
 		host.Run("wait 0.5");
 		Assert.Null(Top());
-		Assert.Contains("label Talk/TalkBox/LabelNormalText: Leo leaves a small toolbox as a gift.", host.Show());
+		Assert.Contains("label Talk/TalkBox/ObjectNormalText/LabelNormalText: Leo leaves a small toolbox as a gift.", host.Show());
 	}
 
 	[Fact]

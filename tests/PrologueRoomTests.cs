@@ -148,12 +148,12 @@ public class PrologueRoomTests
 		host.Do("tap " + chip + "/ObjectBuy OnBuy", "tap Base/ItemBuy OnBuy");
 		Assert.Equal(gold - 20, Play.Gold());
 		Assert.Equal(Strings.EMOTION_NAME[1], Label("Room/Emotion/LabelText"));
-		string first = Label("Room/Heroin/LabelText");
+		string first = Label("Room/Heroin/ObjectMessageBox/LabelText");
 		Assert.Contains(first, lines);
 		host.Do("tap Room OnTouchUI", "tap " + chip + "/ObjectTalk OnTalk");
 		Assert.True(Shown("Room/Heroin/ObjectMessageBox"));
-		Assert.Contains(Label("Room/Heroin/LabelText"), lines);
-		Assert.NotEqual(first, Label("Room/Heroin/LabelText"));
+		Assert.Contains(Label("Room/Heroin/ObjectMessageBox/LabelText"), lines);
+		Assert.NotEqual(first, Label("Room/Heroin/ObjectMessageBox/LabelText"));
 	}
 
 	[Fact]

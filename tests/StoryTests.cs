@@ -164,7 +164,7 @@ public class StoryTests
 		Assert.Equal(("Layer_SpecialDate", 1), (Top(), User.GetStoryStep()));
 		string screen = host.Do("tap Talk/Layer_SpecialDate OnNext", "show");
 		Assert.Contains("label Base/MessageBox/LabelText: " + Strings.STRING_SPECIAL_DATE_SKIP, screen);
-		Assert.Contains("label Base/MessageBox/LabelTwoButtonNo: " + Strings.STRING_YES, screen);
+		Assert.Contains("label Base/MessageBox/ObjectTwoButton/LabelTwoButtonNo: " + Strings.STRING_YES, screen);
 		host.Do("tap Base/MessageBox OnYes", "wait 1");	// the button that reads "No"
 		Assert.Equal(("Layer_SpecialDate", 3), (Top(), User.GetStoryDay()));
 		Assert.Contains("scene: Room", host.Do("tap Talk/Layer_SpecialDate OnNext", "tap Base/MessageBox OnNo", "wait 2", "show"));
