@@ -1,7 +1,6 @@
 // The start's command side: loads `Base`, runs frames and turns typed commands into touches, then
 // prints what the screen shows. The host program and the tests drive the game through this class.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -12,8 +11,6 @@ using UnityEngine.SceneManagement;
 
 public class GameHost
 {
-	public bool HasQuit { get { return EngineHost.HasQuit; } }
-
 	public void Start()
 	{
 		EngineHost.Reset();
@@ -186,15 +183,10 @@ public class GameHost
 	/// <summary>The scene's open layers, bottom first (BCScene keeps them in a private list).</summary>
 	static IEnumerable<BCLayer> LayersOf(BCScene scene)
 	{
-		FieldInfo field = typeof(BCScene).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-			.First(f => typeof(IEnumerable<BCLayer>).IsAssignableFrom(f.FieldType) && !f.Name.ToLower().Contains("wait"));
-		var layers = ((IEnumerable<BCLayer>)field.GetValue(scene)).ToList();
-		if (field.FieldType.Name.StartsWith("Stack"))
-			layers.Reverse();
-		return layers;
+		return (List<BCLayer>)typeof(BCScene).GetField("_layers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
 	}
 
-	public static string PathOf(Transform transform)
+	static string PathOf(Transform transform)
 	{
 		string path = transform.name;
 		for (Transform t = transform.parent; t != null; t = t.parent)

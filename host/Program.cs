@@ -13,7 +13,7 @@ public static class Program
 			string output = host.Run(line);
 			if (output.Length > 0)
 				Console.WriteLine(output);
-			if (host.HasQuit)
+			if (UnityEngine.EngineHost.HasQuit)
 			{
 				// what happened on the way out (the end ad) is still told
 				foreach (string report in UnityEngine.EngineHost.TakeReports())

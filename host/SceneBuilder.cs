@@ -44,7 +44,7 @@ public static class SceneBuilder
 	}
 
 	/// <summary>Builds an object tree named NAME around a component of TYPE; active on return.</summary>
-	public static GameObject Build(string name, Type type)
+	static GameObject Build(string name, Type type)
 	{
 		var root = new GameObject(name);
 		root.SetActive(false);
@@ -60,9 +60,7 @@ public static class SceneBuilder
 		foreach (string[] rule in Table.Where(r => r[1].Split('/')[0] == name))
 		{
 			Transform at = rule[1].Contains('/') ? root.transform.Find(rule[1].Split('/', 2)[1]) : root.transform;
-			if (rule[0] == "hideat")
-				at.gameObject.SetActive(false);
-			else if (rule[0] == "rename")
+			if (rule[0] == "rename")
 				at.name = rule[2];
 			else if (rule[0] == "setat")
 			{
@@ -117,7 +115,7 @@ public static class SceneBuilder
 		return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
 	}
 
-	static string Key(Component component, FieldInfo field)
+	static string Key(FieldInfo field)
 	{
 		return field.DeclaringType.Name + "." + field.Name;
 	}
@@ -137,8 +135,8 @@ public static class SceneBuilder
 		foreach (FieldInfo field in Fields(component.GetType()))
 		{
 			Type type = field.FieldType;
-			string key = Key(component, field);
-			if (Rule("skip", key) != null || Rule("link", key) != null)
+			string key = Key(field);
+			if (Rule("link", key) != null)
 				continue;
 			if (type.IsArray && IsObject(type.GetElementType()))
 			{
@@ -174,8 +172,6 @@ public static class SceneBuilder
 		Transform child = Child(parent, name);
 		if (type == typeof(GameObject))
 			return child.gameObject;
-		if (type == typeof(Transform))
-			return child;
 		Component component = child.gameObject.AddComponent(type);
 		if (IsGame(type))
 			Fill(component, path, built);
@@ -205,14 +201,14 @@ public static class SceneBuilder
 	{
 		foreach (FieldInfo field in Fields(component.GetType()))
 		{
-			string key = Key(component, field);
+			string key = Key(field);
 			object value = field.GetValue(component);
 			foreach (string[] rule in Table.Where(r => r[1] == key))
 			{
 				switch (rule[0])
 				{
 					case "link":
-						// points to an object elsewhere: a path from the scene root, or `Base/...`
+						// points to an object elsewhere: a path from the scene root (its first part is the root's name)
 						Transform target = FindPath(component.transform, rule[2]);
 						field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(field.FieldType));
 						break;
@@ -248,7 +244,7 @@ public static class SceneBuilder
 
 	static object Value(string text, Type type)
 	{
-		return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
 	static IEnumerable<GameObject> Objects(object value)
@@ -268,9 +264,6 @@ public static class SceneBuilder
 		Transform root = from;
 		while (root.parent != null)
 			root = root.parent;
-		string[] parts = path.Split('/', 2);
-		if (parts[0] != root.name)
-			root = GameHost.Find(parts[0]).transform;
-		return parts.Length == 1 ? root : root.Find(parts[1]);
+		return root.Find(path.Split('/', 2)[1]);
 	}
 }

@@ -1,18 +1,16 @@
 // JOBS.md 17: the album, its folders, memory tiles, illustrations, epilogue replay and secret illustration.
 // Memories are opened as the story flows leave them: through UserInfoManager before the album opens.
-using UnityEngine;
 using Xunit;
+using static Play;
 
 public class AlbumTests
 {
-	static UserInfoManager User => Singleton<UserInfoManager>.Instance;
-
 	static string Illustration => SceneBase.Instance.Illust.BtnIllust.normalSprite2D.name;
 
 	/// <summary>Launches, lets OPEN set the saved state, opens the album and man MAN's folder (none when -1).</summary>
 	static GameHost AlbumOf(int man, System.Action open = null)
 	{
-		GameHost host = Play.Launch();
+		GameHost host = Launch();
 		open?.Invoke();
 		host.Do("tap Main OnAlbum", "wait 2");
 		if (man >= 0)
@@ -63,14 +61,14 @@ public class AlbumTests
 	public void ShareOfAnIllustrationPaysOnce()
 	{
 		GameHost host = AlbumOf(1, () => User.SetManMemoryClear(1, Integers.Memory.DATE_MINICUT, true));
-		int gold = Play.Gold();
+		int gold = Gold();
 		string screen = host.Do(Tile(0), "wait 1", "tap Base/Illust/Twitter OnTwitter", "wait 1", "show");
 		Assert.Contains("post: ", screen);
-		Assert.Equal(gold + 5, Play.Gold());
+		Assert.Equal(gold + 5, Gold());
 		host.Do("tap Base/MessageBox OnClose", "tap Base/Illust OnClose", "wait 1", Tile(0), "wait 1");
 		Assert.Equal("refused: Base/Illust/Twitter is not shown", host.Run("tap Base/Illust/Twitter OnTwitter"));
 		Assert.DoesNotContain("LabelPrice", host.Show());
-		Assert.Equal(gold + 5, Play.Gold());
+		Assert.Equal(gold + 5, Gold());
 	}
 
 	[Fact]

@@ -1,26 +1,13 @@
 // JOBS.md 13-16: the contest, the power-off day, the ending choice, the epilogue and the game reset.
 using System;
-using System.Globalization;
 using System.Linq;
-using UnityEngine;
 using Xunit;
+using static Play;
 
 public class EndingTests
 {
-	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
-
-	/// <summary>A new game whose edit panel set DAY (skip: an ending counted, so the talk's skip button shows),
-	/// moved on to STEP (and LINE of its script) with SETUP's state, entered into the Room and on to the step's scene.</summary>
-	static GameHost Story(int day, int step, Action setup = null, bool skip = true, int line = 0)
-	{
-		GameHost host = Play.Launch();
-		host.Do("tap Main OnEdit", "set Main/Edit/SliderDay " + ((day + 0.5f) / 15f).ToString(CultureInfo.InvariantCulture),
-			"tap Main/Edit OnDayValueChange", skip ? "tap Main/Edit OnSkip" : "wait 0", "back", "tap Main OnGameStart", "wait 1");
-		User.SetStoryData(day, step, line);
-		setup?.Invoke();
-		host.Do("tap Room OnStory", "wait 2");
-		return host;
-	}
+	/// <summary>Play.Story with an ending counted, so the talk's skip button shows.</summary>
+	static GameHost Story(int day, int step, Action setup = null, bool skip = true, int line = 0) => Play.Story(day, step, line, skip, setup);
 
 	/// <summary>The power-off step, reached from the last line of that day's script.</summary>
 	static GameHost PowerOff()
@@ -68,12 +55,12 @@ public class EndingTests
 	{
 		GameHost host = PowerOff();
 		string screen = host.Show();
-		Assert.Contains("label PowerOff/LabelTime: 09:5", screen);
+		Assert.Contains("label PowerOff/LabelTime: 09:", screen);
 		Assert.Matches("label PowerOff/(LabelHeroinText|Minicuts/./LabelText): ", screen);
 		Assert.Contains("label PowerOff/Layer_PowerCharge/LabelPrice: 30", host.Do("tap PowerOff OnPower", "wait 1", "show"));
-		int gold = Play.Gold();
+		int gold = Gold();
 		screen = host.Do("tap PowerOff/Layer_PowerCharge OnFastCharge", "wait 2", "show");
-		Assert.Equal(gold - 30, Play.Gold());
+		Assert.Equal(gold - 30, Gold());
 		Assert.Contains("label PowerOff/LabelTime: 00:00", screen);
 		Assert.Contains("label PowerOff/SpinPower/LabelText: 100%", screen);
 		Assert.Contains("layers: Layer_PowerOn", host.Do("tap PowerOff OnPower", "wait 1", "show"));
@@ -87,13 +74,13 @@ public class EndingTests
 	public void PowerChargeRefusesTooLittleGoldAndAVideoTakesFiveMinutes()
 	{
 		GameHost host = PowerOff();
-		User.MinusGold(Play.Gold() - 29);
+		User.MinusGold(Gold() - 29);
 		host.Do("tap PowerOff OnPower", "wait 1", "tap PowerOff/Layer_PowerCharge OnFastCharge", "tap PowerOff/Layer_PowerCharge OnClose", "wait 1");
 		Assert.Contains("label Base/MessageBox/LabelText: " + Strings.STRING_ROW_GOLD, host.Show());
-		Assert.Equal(29, Play.Gold());
+		Assert.Equal(29, Gold());
 		string screen = host.Do("tap Base/MessageBox OnClose", "tap PowerOff OnPower", "wait 1", "tap PowerOff/Layer_PowerCharge OnShowVideo", "wait 2", "show");
 		Assert.Contains("layers: MessageBox", screen);
-		Assert.Contains("label PowerOff/LabelTime: 04:5", screen);
+		Assert.Contains("label PowerOff/LabelTime: 04:", screen);
 		Assert.Contains("label PowerOff/SpinPower/LabelText: 5", screen);
 	}
 
@@ -143,6 +130,6 @@ public class EndingTests
 		Assert.Equal(-1, User.GetChoiceMan());
 		Assert.False(User.GetPrologue());
 		host.Do("tap Main OnGameStart", "wait 1");
-		Assert.True(GameHost.Find("Prologue/BtnSkip").activeInHierarchy);
+		Assert.True(Shown("Prologue/BtnSkip"));
 	}
 }

@@ -1,5 +1,4 @@
-// JOBS.md 1: the launch through the intro gates and the bundle download into Main (also issue 4's test:
-// the host's Base driven through the gates to the download layer); the second launch; no server.
+// JOBS.md 1: the launch through the intro gates and the bundle download into Main; the second launch; no server.
 using System.Linq;
 using Xunit;
 
@@ -9,19 +8,15 @@ public class LaunchTests
 	public void FirstLaunchPassesTheGatesAndDownloadsTheBundlesIntoMain()
 	{
 		GameHost host = Play.Start();
-		host.Run("wait 10");
-		string gate = host.Run("tree Base/IntroPolicy");
+		string gate = host.Do("wait 10", "tree Base/IntroPolicy");
 		Assert.Contains("PermissionUI", gate);
 		Assert.DoesNotContain("PolicyUI", gate);
-		host.Run("tap Base/IntroPolicy ShowPermission");
-		Assert.Contains("PolicyUI", host.Run("tree Base/IntroPolicy"));
+		Assert.Contains("PolicyUI", host.Do("tap Base/IntroPolicy ShowPermission", "tree Base/IntroPolicy"));
 		host.Run("tap Base/IntroPolicy GameStart");
-		string[] screens = Enumerable.Range(0, 6).Select(i => MainScreenTests.Run(host, "wait 0.016", "show")).ToArray();
-		Assert.Contains(screens, s => s.Contains("scene: Base") && s.Contains("layers: AssetDownload")
-			&& s.Contains("label Base/AssetDownload/LabelText: 1/4"));
+		string[] screens = Enumerable.Range(0, 6).Select(i => host.Do("wait 0.016", "show")).ToArray();
+		Assert.Contains(screens, s => s.Contains("layers: AssetDownload") && s.Contains("label Base/AssetDownload/LabelText: 1/4"));
 		Assert.Contains("label Base/AssetDownload/LabelText: 4/4", screens.Last());
-		host.Run("wait 10");
-		string screen = host.Show();
+		string screen = host.Do("wait 10", "show");
 		Assert.Contains("scene: Main", screen);
 		Assert.Contains("music: bgm_IntroMain", screen);
 	}
@@ -32,8 +27,7 @@ public class LaunchTests
 		string dir = Play.NewDataDir();
 		Play.Launch(dir);
 		// no server now: a download would fail and keep the layer, a gate would wait for its tap
-		GameHost host = Play.Start(dir, withServer: false);
-		string screen = MainScreenTests.Run(host, "wait 10", "show");
+		string screen = Play.Relaunch(dir, withServer: false).Show();
 		Assert.Contains("scene: Main", screen);
 		Assert.DoesNotContain("AssetDownload", screen);
 	}
@@ -42,7 +36,7 @@ public class LaunchTests
 	public void WithNoServerTheDownloadLayerStaysAndShowsTheFailure()
 	{
 		GameHost host = Play.Start(withServer: false);
-		string screen = MainScreenTests.Run(host, "wait 10", "tap Base/IntroPolicy ShowPermission", "tap Base/IntroPolicy GameStart", "wait 10", "show");
+		string screen = host.Do("wait 10", "tap Base/IntroPolicy ShowPermission", "tap Base/IntroPolicy GameStart", "wait 10", "show");
 		Assert.Contains("scene: Base", screen);
 		Assert.Contains("layers: AssetDownload", screen);
 		Assert.Contains("label Base/AssetDownload/LabelDesc: " + Strings.STRING_DOWNLOAD_FAIL, screen);

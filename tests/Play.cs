@@ -1,6 +1,8 @@
 // Shared by the tests: a fresh game on a fresh data folder, started the host's way, with the stub
 // server running in this process.
 using System;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -45,10 +47,10 @@ public static class Play
 		return dir;
 	}
 
-	/// <summary>A new process would start with the game's static events empty; the tests share one process.</summary>
+	/// <summary>A new process would start with the static events (the game's, the SDKs') empty; the tests share one process.</summary>
 	static void ClearStaticEvents()
 	{
-		foreach (Type type in typeof(SceneBase).Assembly.GetTypes())
+		foreach (Type type in typeof(SceneBase).Assembly.GetTypes().Concat(typeof(EngineHost).Assembly.GetTypes()))
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
 					field.SetValue(null, null);
@@ -58,13 +60,59 @@ public static class Play
 	public static GameHost Launch(string dataDir = null)
 	{
 		GameHost host = Start(dataDir);
-		host.Run("wait 10");
-		host.Run("tap Base/IntroPolicy ShowPermission");
-		host.Run("tap Base/IntroPolicy GameStart");
-		host.Run("wait 10");
-		host.Show();
+		host.Do("wait 10", "tap Base/IntroPolicy ShowPermission", "tap Base/IntroPolicy GameStart", "wait 10", "show");
 		return host;
 	}
+
+	/// <summary>A later launch on DIR's data: no gate and no download, so Main opens by itself.</summary>
+	public static GameHost Relaunch(string dir, bool withServer = true)
+	{
+		GameHost host = Start(dir, withServer);
+		host.Run("wait 10");
+		return host;
+	}
+
+	/// <summary>A new game whose edit panel set DAY (and so marked the prologue seen; skip: an ending counted, so the
+	/// skip buttons show), entered into the Room; its own popups (premium offer ...) open after 1.5 s.</summary>
+	public static GameHost Room(int day = 0, bool skip = false, int wait = 3)
+	{
+		GameHost host = Launch();
+		host.Do("tap Main OnEdit", "set Main/Edit/SliderDay " + ((day + 0.5f) / 15f).ToString(CultureInfo.InvariantCulture),
+			"tap Main/Edit OnDayValueChange", skip ? "tap Main/Edit OnSkip" : "wait 0", "back", "tap Main OnGameStart", "wait " + wait);
+		return host;
+	}
+
+	/// <summary>Room(DAY, SKIP) left before its popups open, moved on to STEP and LINE of the story with SETUP's
+	/// state, then on to the step's scene (Talk, Contest, PowerOff, Ending, Epilogue).</summary>
+	public static GameHost Story(int day, int step = 0, int line = 0, bool skip = false, Action setup = null)
+	{
+		GameHost host = Room(day, skip, 1);
+		User.SetStoryData(day, step, line);
+		setup?.Invoke();
+		host.Do("tap Room OnStory", "wait 4");
+		return host;
+	}
+
+	/// <summary>Calls ATTEMPT until it returns true, for at most SECONDS of real time: the wait for what runs on the
+	/// wall clock (popups that refuse to close at first, the prologue's noise texts).</summary>
+	public static bool Until(Func<bool> attempt, double seconds = 30)
+	{
+		for (Stopwatch clock = Stopwatch.StartNew(); !attempt(); )
+			if (clock.Elapsed.TotalSeconds > seconds)
+				return false;
+		return true;
+	}
+
+	public static UserInfoManager User => Singleton<UserInfoManager>.Instance;
+
+	public static bool Shown(string path)
+	{
+		GameObject go = GameHost.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	/// <summary>The top open layer (of the top scene, else of Base), null when none.</summary>
+	public static string Top() => GameHost.OpenLayers().FirstOrDefault();
 
 	public static string Show(this GameHost host)
 	{

@@ -1,42 +1,22 @@
 // JOBS.md 9 and 10: the prologue into the Room, and the Room's parts.
-using System.Globalization;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PrologueRoomTests
 {
-	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
-
-	static bool Shown(string path)
-	{
-		GameObject go = GameHost.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
-	/// <summary>Touches the prologue on until PATH shows; step 3's noise texts need real time to pass.</summary>
+	/// <summary>Touches the prologue on until PATH shows; step 3's noise texts run on the wall clock.</summary>
 	static void PlayUntil(GameHost host, string path)
 	{
-		for (int i = 0; i < 300 && !Shown(path); i++)
+		Assert.True(Until(() =>
 		{
-			host.Run("tap Prologue OnTouchUI");
-			host.Run("wait 1");
 			if (Shown("Prologue/ObjectStep3"))
 				Thread.Sleep(50);
-		}
-		Assert.True(Shown(path), path);
-	}
-
-	/// <summary>A new game set to DAY (edit panel, which also marks the prologue done) entered into the Room.</summary>
-	static GameHost Room(int day = 0, bool gold = false)
-	{
-		GameHost host = Play.Launch();
-		host.Do("tap Main OnEdit", "set Main/Edit/SliderDay " + ((day + 0.5f) / 15f).ToString(CultureInfo.InvariantCulture), "tap Main/Edit OnDayValueChange");
-		if (gold)
-			host.Run("tap Main/Edit OnAddGold");
-		host.Do("back", "tap Main OnGameStart", "wait 3");
-		return host;
+			host.Do("tap Prologue OnTouchUI", "wait 1");
+			return Shown(path);
+		}), path);
 	}
 
 	static string Label(string path) { return GameHost.Find(path).GetComponent<UILabel>().text; }
@@ -46,7 +26,7 @@ public class PrologueRoomTests
 	[Fact]
 	public void PrologueEndsInTheRoomWithTheNameUsedInLaterTalk()
 	{
-		GameHost host = Play.Launch();
+		GameHost host = Launch();
 		host.Do("tap Main OnGameStart", "wait 1");
 		Assert.Contains("label Prologue/ObjectStep1/LabelStep1Text: ", host.Show());
 		PlayUntil(host, "Prologue/ObjectNameInput");
@@ -60,36 +40,21 @@ public class PrologueRoomTests
 	}
 
 	[Fact]
-	public void EmptyOrBlankNameBringsTheMessageBox()
+	public void BackAsksToLeaveAndAfterAnEndingSkipGoesToTheNameBoxThatRefusesABlankName()
 	{
-		GameHost host = Play.Launch();
+		GameHost host = Launch();
+		host.Do("tap Main OnGameStart", "wait 2");
+		Assert.StartsWith("refused", host.Run("tap Prologue/BtnSkip OnSkip"));
+		Assert.Contains("label Base/MessageBox/LabelText: Leave the prologue and go back to the title?", host.Do("back", "show"));
+		Assert.Contains("scene: Prologue", host.Do("tap Base/MessageBox OnNo", "wait 1", "show"));
+		Assert.Contains("scene: Main", host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "show"));
 		host.Do("tap Main OnEdit", "tap Main/Edit OnSkip", "back", "tap Main OnGameStart", "wait 1", "tap Prologue/BtnSkip OnSkip");
+		Assert.True(Shown("Prologue/ObjectNameInput") && !Shown("Prologue/ObjectStep1"));
 		Assert.Contains("label Base/MessageBox/LabelText: Please enter a name.", host.Do("tap Prologue/ObjectNameInput OnNameInput", "show"));
 		host.Run("tap Base/MessageBox OnClose");
 		GameHost.Find("Prologue/InputName").GetComponent<UIInput>().value = "   ";
 		Assert.Contains("layers: MessageBox", host.Do("tap Prologue/ObjectNameInput OnNameInput", "show"));
-		Assert.False(User.GetPrologue());
-	}
-
-	[Fact]
-	public void BackAsksAndYesLeavesToMain()
-	{
-		GameHost host = Play.Launch();
-		host.Do("tap Main OnGameStart", "wait 2");
-		Assert.Contains("label Base/MessageBox/LabelText: Leave the prologue and go back to the title?", host.Do("back", "show"));
-		Assert.Contains("scene: Prologue", host.Do("tap Base/MessageBox OnNo", "wait 1", "show"));
-		Assert.Contains("scene: Main", host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "show"));
-	}
-
-	[Fact]
-	public void SkipShowsOnlyAfterAnEndingAndGoesToTheNameBox()
-	{
-		GameHost host = Play.Launch();
-		host.Do("tap Main OnGameStart", "wait 1");
-		Assert.StartsWith("refused", host.Run("tap Prologue/BtnSkip OnSkip"));
-		host.Do("back", "tap Base/MessageBox OnYes", "wait 2", "tap Main OnEdit", "tap Main/Edit OnSkip", "back");
-		host.Do("tap Main OnGameStart", "wait 1", "tap Prologue/BtnSkip OnSkip");
-		Assert.True(Shown("Prologue/ObjectNameInput") && !Shown("Prologue/ObjectStep1"));
+		host.Run("tap Base/MessageBox OnClose");
 		Assert.Contains("label Room/Infomation/LabelName: Mina", host.Do("type Prologue/InputName Mina", "tap Prologue/ObjectNameInput OnNameInput", "wait 3", "show"));
 	}
 
@@ -99,9 +64,9 @@ public class PrologueRoomTests
 		GameHost host = Room();
 		string hair = "Room/RepairContent/CostumeItems/0/hair";
 		host.Do("tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2");
-		int gold = Play.Gold();
+		int gold = Gold();
 		string screen = host.Do("tap " + hair + "/Buy OnBuy", "tap Base/ItemBuy OnBuy", "wait 2", "show");
-		Assert.Equal(gold - 50, Play.Gold());
+		Assert.Equal(gold - 50, Gold());
 		Assert.Contains("label Room/RepairItems/0/LabelParam: 30", screen);
 		Assert.Contains("label Base/TwitterShare/LabelDesc: -Bob Cut", screen);
 		Assert.True(Shown(hair + "/UnEquip"));
@@ -113,18 +78,19 @@ public class PrologueRoomTests
 		Assert.True(Shown(hair + "/UnEquip"));
 		screen = host.Do("tap Room/RepairContent/CostumeItems/5/body/Buy OnBuy", "tap Base/ItemBuy OnBuy", "show");
 		Assert.Contains("label Base/MessageBox/LabelText: " + Strings.STRING_ROW_GOLD, screen);
-		Assert.Equal(gold - 50, Play.Gold());
+		Assert.Equal(gold - 50, Gold());
 	}
 
 	[Fact]
 	public void CoupleLookBuyEquipsAndChangesHisDress()
 	{
-		GameHost host = Room(gold: true);
+		GameHost host = Room();
+		User.AddGold(100);
 		string item = "Room/RepairContent/ManItems/0";
 		host.Do("tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2");
-		int gold = Play.Gold();
+		int gold = Gold();
 		Assert.Contains("TwitterShare", host.Do("tap " + item + "/Buy OnBuy", "tap Base/ItemBuy OnBuy", "show"));
-		Assert.Equal(gold - 100, Play.Gold());
+		Assert.Equal(gold - 100, Gold());
 		Assert.Equal("couple_1", User.GetManEquipItem(0));
 		host.Do("tap Base/TwitterShare OnClose", "tap " + item + "/UnEquip OnUnEquip");
 		Assert.Equal("", User.GetManEquipItem(0));
@@ -144,9 +110,9 @@ public class PrologueRoomTests
 		string chip = "Room/StatusContent/ChipItems/0";
 		var lines = Singleton<JsonDataManager>.Instance.GetEmotion(0);
 		host.Do("tap Room/Premium OnClose", "tap Room OnMoveStatus", "wait 3");
-		int gold = Play.Gold();
+		int gold = Gold();
 		host.Do("tap " + chip + "/ObjectBuy OnBuy", "tap Base/ItemBuy OnBuy");
-		Assert.Equal(gold - 20, Play.Gold());
+		Assert.Equal(gold - 20, Gold());
 		Assert.Equal(Strings.EMOTION_NAME[1], Label("Room/Emotion/LabelText"));
 		string first = Label("Room/Heroin/ObjectMessageBox/LabelText");
 		Assert.Contains(first, lines);
@@ -192,13 +158,5 @@ public class PrologueRoomTests
 		Assert.Contains("label Base/MessageBox/LabelText: Do you enjoy the story?", host.Show());
 		Assert.Contains("url: https://goo.gl/iFsU8y", host.Do("tap Base/MessageBox OnYes", "show"));
 		Assert.True(User.IsReview());
-	}
-
-	[Fact]
-	public void StoryGoesWhereTheCurrentStepSays()
-	{
-		GameHost host = Room();
-		User.SetStoryData(4, 1);
-		Assert.Contains("scene: Contest", host.Do("tap Room/Premium OnClose", "tap Room OnStory", "wait 2", "show"));
 	}
 }

@@ -1,14 +1,13 @@
-// JOBS.md 5-8 and 18-20 (issues 6 and 7): the gold screen, social events, promo codes, the time event, purchases,
-// offerwalls and share rewards, through the game's screens, the SDK stand-ins and the stub server.
+// JOBS.md 5-7 and 18-20: the gold screen, social events, promo codes, purchases, offerwalls and share rewards,
+// through the game's screens, the SDK stand-ins and the stub server. (The time event, 8: MainScreenTests.)
 using System;
 using Xunit;
+using static Play;
 
 public class ServiceTests
 {
 	const string Coupon = "Main/Parent_Layer/PromoCode_Global_Prefab(Clone)";
-	const string Gold = "Base/GoldAndEvent";
-
-	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
+	const string GoldScreen = "Base/GoldAndEvent";
 
 	/// <summary>Types CODE into a new promo code popup and uses it; returns the screen, then closes what is left.</summary>
 	static string UseCode(GameHost host, string code)
@@ -18,28 +17,22 @@ public class ServiceTests
 		return screen;
 	}
 
-	/// <summary>From Main to the Room (the edit panel's day change marks the prologue seen); the premium offer opens.</summary>
-	static void ToRoom(GameHost host)
-	{
-		host.Do("tap Main OnEdit", "tap Main/Edit OnDayValueChange", "tap Main OnGameStart", "wait 5");
-	}
-
 	[Fact]
 	public void PromoCodePaysGoldOnceThenAnswersUsed()
 	{
-		GameHost host = Play.Launch();
-		int gold = Play.Gold();
+		GameHost host = Launch();
+		int gold = Gold();
 		Assert.Contains("toast: Coupon reward: 100", UseCode(host, "GOLD-0100-FREE"));
-		Assert.Equal(gold + 100, Play.Gold());
+		Assert.Equal(gold + 100, Gold());
 		Assert.Contains("toast: This coupon has already been used.", UseCode(host, "GOLD0100FREE"));
-		Assert.Equal(gold + 100, Play.Gold());
+		Assert.Equal(gold + 100, Gold());
 	}
 
 	[Fact]
 	public void PromoCodeErrorsEachHaveTheirToast()
 	{
-		GameHost host = Play.Launch();
-		int gold = Play.Gold();
+		GameHost host = Launch();
+		int gold = Gold();
 		Assert.Contains("toast: This coupon code is not valid.", UseCode(host, "NOPE-0000-0000"));
 		UseCode(host, "LUCK-0001-GOLD");
 		UseCode(host, "LUCK-0002-GOLD");
@@ -47,63 +40,50 @@ public class ServiceTests
 		Assert.DoesNotContain("toast:", UseCode(host, ""));
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
 		Assert.Contains("toast: No network connection.", UseCode(host, "GOLD-0100-FREE"));
-		Assert.Equal(gold + 100, Play.Gold());
-	}
-
-	[Fact]
-	public void TimeEventIsPaidOnce()
-	{
-		string dir = Play.NewDataDir();
-		GameHost host = Play.Launch(dir);
-		Assert.Contains("label Main/TimeEvent_/LabelText: + 30", host.Show());
-		int gold = Play.Gold();
-		Assert.True(gold >= 10 + 30);
-		host = Play.Launch(dir);
-		Assert.DoesNotContain("TimeEvent_", host.Show());
-		Assert.Equal(gold, Play.Gold());
+		Assert.Equal(gold + 100, Gold());
 	}
 
 	[Fact]
 	public void GoldScreenVideosPayEightGoldUpToFive()
 	{
-		GameHost host = Play.Launch();
-		int gold = Play.Gold();
-		host.Do("tap Main OnEvent", "wait 1", "tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
-		Assert.Equal(gold + 8, Play.Gold());
-		Assert.Contains("label " + Gold + "/LabelGold: " + (gold + 8), host.Show());
+		GameHost host = Launch();
+		int gold = Gold();
+		host.Do("tap Main OnEvent", "wait 1", "tap " + GoldScreen + "/ObjectVideoButton OnVideoView", "wait 1");
+		Assert.Equal(gold + 8, Gold());
+		Assert.Contains("label " + GoldScreen + "/LabelGold: " + (gold + 8), host.Show());
 		Assert.Contains("LabelVideoCount: 1/5", host.Show());
 		for (int i = 0; i < 4; i++)
-			host.Do("tap " + Gold + "/ObjectVideoButton OnVideoView", "wait 1");
+			host.Do("tap " + GoldScreen + "/ObjectVideoButton OnVideoView", "wait 1");
 		Assert.Contains("LabelVideoCount: 5/5", host.Show());
-		Assert.StartsWith("refused", host.Run("tap " + Gold + "/ObjectVideoButton OnVideoView"));
-		Assert.True(GameHost.Find(Gold + "/ObjectVideoComplete").activeInHierarchy);
-		Assert.Equal(gold + 40, Play.Gold());
+		Assert.StartsWith("refused", host.Run("tap " + GoldScreen + "/ObjectVideoButton OnVideoView"));
+		Assert.True(Shown(GoldScreen + "/ObjectVideoComplete"));
+		Assert.Equal(gold + 40, Gold());
 	}
 
 	[Fact]
 	public void SocialEventsPayOnceAndShowComplete()
 	{
-		GameHost host = Play.Launch();
-		int gold = Play.Gold();
-		host.Do("tap Main OnEvent", "wait 1", "tap " + Gold + "/SocialEventItems/0/ObjectJoin OnJoin", "wait 1");
+		GameHost host = Launch();
+		int gold = Gold();
+		host.Do("tap Main OnEvent", "wait 1", "tap " + GoldScreen + "/SocialEventItems/0/ObjectJoin OnJoin", "wait 1");
 		Assert.Contains("post: ", host.Show());
 		for (int i = 1; i < 5; i++)
-			host.Do("tap " + Gold + "/SocialEventItems/" + i + "/ObjectJoin OnJoin", "wait 1");
+			host.Do("tap " + GoldScreen + "/SocialEventItems/" + i + "/ObjectJoin OnJoin", "wait 1");
 		string screen = host.Show();
 		Assert.Contains("url: https://twitter.example/gamestudio", screen);
 		Assert.Contains("url: https://story.kakao.example/ch/gamestudio", screen);
-		Assert.Equal(gold + 10 + 4 * 5, Play.Gold());
-		Assert.StartsWith("refused", host.Run("tap " + Gold + "/SocialEventItems/0/ObjectJoin OnJoin"));
-		Assert.True(GameHost.Find(Gold + "/SocialEventItems/4/ObjectComplete").activeInHierarchy);
+		Assert.Equal(gold + 10 + 4 * 5, Gold());
+		Assert.StartsWith("refused", host.Run("tap " + GoldScreen + "/SocialEventItems/0/ObjectJoin OnJoin"));
+		Assert.True(Shown(GoldScreen + "/SocialEventItems/4/ObjectComplete"));
 	}
 
 	[Fact]
 	public void PurchaseStaysUnpaid()
 	{
-		GameHost host = Play.Launch();
-		int gold = Play.Gold();
-		host.Do("tap Main OnEvent", "wait 1", "tap " + Gold + "/InappItems/0 OnBuy", "wait 3");
-		Assert.Equal(gold, Play.Gold());
+		GameHost host = Launch();
+		int gold = Gold();
+		host.Do("tap Main OnEvent", "wait 1", "tap " + GoldScreen + "/InappItems/0 OnBuy", "wait 3");
+		Assert.Equal(gold, Gold());
 		Assert.False(User.GetBuyInappId("robot_re_gold100_en_1000"));
 		Assert.True(BecomeAdPlugin.Instance.isUseBecomeAd());
 	}
@@ -111,9 +91,8 @@ public class ServiceTests
 	[Fact]
 	public void PaidPurchaseGrantsThePremiumPackage()
 	{
-		GameHost host = Play.Launch();
-		ToRoom(host);
-		int gold = Play.Gold();
+		GameHost host = Room();
+		int gold = Gold();
 		AndroidInAppPurchaseManager.TestStorePays = true;
 		try
 		{
@@ -123,11 +102,11 @@ public class ServiceTests
 		{
 			AndroidInAppPurchaseManager.TestStorePays = false;
 		}
-		Assert.Equal(gold + 1000, Play.Gold());
+		Assert.Equal(gold + 1000, Gold());
 		Assert.True(User.IsBuyItem("hair_7") && User.IsBuyItem("body_7"));
 		Assert.True(User.GetBuyInappId("robot_re_premiumpck_en_10000"));
 		Assert.False(BecomeAdPlugin.Instance.isUseBecomeAd());
-		// the share popup waits for the offer to close
+		Assert.Equal(new[] { "Premium" }, GameHost.OpenLayers());	// the share popup waits for the offer to close
 		host.Do("tap Room/Premium OnClose", "wait 1");
 		Assert.Contains("layers: TwitterShare", host.Show());
 	}
@@ -135,10 +114,10 @@ public class ServiceTests
 	[Fact]
 	public void OfferwallPaysPointsAndGivesTheAccessoryOnTheThirdUse()
 	{
-		GameHost host = Play.Launch();
+		GameHost host = Launch();
 		Environment.SetEnvironmentVariable("GAME_OFFERWALL_POINTS", "7");
 		host.Do("tap Main OnAlbum", "wait 2");
-		int gold = Play.Gold();
+		int gold = Gold();
 		for (int i = 1; i <= 3; i++)
 		{
 			Assert.DoesNotContain("TwitterShare", host.Show());
@@ -146,7 +125,7 @@ public class ServiceTests
 			Assert.Contains("You got 7 hearts from the free charge!", host.Show());
 			host.Do("tap Base/MessageBox OnClose", "wait 1");
 		}
-		Assert.Equal(gold + 21, Play.Gold());
+		Assert.Equal(gold + 21, Gold());
 		Assert.True(User.IsBuyItem("acc_4"));
 		Assert.False(User.IsBuyItem("acc_5"));
 		Assert.Contains("layers: TwitterShare", host.Show());
@@ -155,20 +134,19 @@ public class ServiceTests
 	[Fact]
 	public void ShareOfABoughtOutfitPaysFiveGoldOnce()
 	{
-		GameHost host = Play.Launch();
-		ToRoom(host);
+		GameHost host = Room();
 		host.Do("tap Room/Premium OnClose", "tap Room OnMoveRepairShop", "wait 2", "tap Room/RepairContent/CostumeItems/0/hair OnBuy",
 			"wait 1", "tap Base/ItemBuy OnBuy", "wait 4");
-		int gold = Play.Gold();
+		int gold = Gold();
 		host.Do("tap Base/TwitterShare OnTwitter", "wait 2");
 		string screen = host.Show();
 		Assert.Contains("post: ", screen);
 		Assert.Contains("Shared! 5 hearts were added.", screen);
-		Assert.Equal(gold + 5, Play.Gold());
+		Assert.Equal(gold + 5, Gold());
 		host.Do("tap Base/MessageBox OnClose", "tap Base/TwitterShare OnTwitter", "wait 1");
 		screen = host.Show();
 		Assert.Contains("You already got the reward for this share.", screen);
 		Assert.DoesNotContain("post: ", screen);
-		Assert.Equal(gold + 5, Play.Gold());
+		Assert.Equal(gold + 5, Gold());
 	}
 }

@@ -1,35 +1,24 @@
 // JOBS.md 11-12: a story day in Talk (every kind of line, answers, quest, skip, resume, day end) and the dates.
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class StoryTests
 {
-	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
-	static string Top() { return GameHost.OpenLayers().FirstOrDefault(); }
 	const string A = "Talk/Layer_Answer/", S = "Talk/Layer_SpecialDate/", C = S + "SpecialDateConfirm/";
-
-	/// <summary>A new game set by the edit panel to DAY (skip: an ending counted), at STEP and LINE, into Talk.</summary>
-	static GameHost Story(int day, int step = 0, int line = 0, bool skip = false, int gold = 0)
-	{
-		GameHost host = Play.Launch();
-		host.Do("tap Main OnEdit", "set Main/Edit/SliderDay " + ((day + 0.5f) / 15f).ToString(CultureInfo.InvariantCulture),
-			"tap Main/Edit OnDayValueChange", skip ? "tap Main/Edit OnSkip" : "wait 0", "back", "tap Main OnGameStart", "wait 1");
-		User.SetStoryData(day, step, line);
-		User.AddGold(gold);
-		host.Do("tap Room OnStory", "wait 4");
-		return host;
-	}
 
 	/// <summary>One move: the top layer's button (answer ANSWER), else a touch on the talking box.</summary>
 	static string Next(GameHost host, int answer = 0)
 	{
 		string top = Top();
-		if (top == "ManLoveUp" || top == "BodyTempUp")	// they close after 1-1.5 s of real time
-			for (int i = 0; i < 30 && Top() == top; i++, Thread.Sleep(100))
+		if (top == "ManLoveUp" || top == "BodyTempUp")	// they refuse to close for 1-1.5 s of real time
+			Assert.True(Until(() =>
+			{
 				host.Run("tap Base/" + top + " OnClose");
+				return Top() != top || Pause();
+			}), top);
 		else if (top != null)
 			host.Run(top == "Layer_Answer" ? "tap " + A + "Items/" + answer + " OnTouch" : top == "ItemBuy" ? "tap Base/ItemBuy OnBuy"
 				: top == "Layer_BetaReport" ? "tap Talk/Layer_BetaReport OnNext" : "tap " + (top == "Illust" ? "Base/" : "Talk/") + top + " OnClose");
@@ -38,6 +27,12 @@ public class StoryTests
 				.Where(p => GameHost.Find(p) is GameObject g && g.activeInHierarchy && g.GetComponent<UIButton>().enabled)
 				.Select(p => "tap " + p + " OnTouchBox").FirstOrDefault() ?? "wait 0.5");
 		return host.Do("wait 2", "show");
+	}
+
+	static bool Pause()
+	{
+		Thread.Sleep(50);
+		return false;
 	}
 
 	/// <summary>Plays on (answer ANSWER) until the screen shows TEXT; returns every screen seen.</summary>
@@ -59,20 +54,21 @@ public class StoryTests
 			"LabelDesc: A kind mechanic", "Layer_Answer", "ManLoveUp/LabelNumber: +8", "Ha! That one was good.", "Layer_Minicut",
 			"Layer_Item", "A memory flickers", "Oops, my screen", "layers: Illust", "And so the first day ends.", "StoryButton/LabelText: DAY2" })
 			Assert.Contains(text, seen);
-		Assert.False(seen.Contains("Tea? Thank you") || seen.Contains("error:"));
-		Assert.Equal((8, 30, true), (User.GetManPoint(0), Play.Gold(), User.IsBuyItem("chip_1")));
+		Assert.False(seen.Contains("Tea? Thank you") || seen.Contains("Wow, you can") || seen.Contains("error:"));	// other answers' lines
+		Assert.Equal((8, 30, true), (User.GetManPoint(0), Gold(), User.IsBuyItem("chip_1")));
 		Assert.Equal((1, 0, 90), (User.GetStoryDay(), User.GetStoryStep(), User.GetHeroinPower()));
 	}
 
 	[Fact]
-	public void GoldAnswerTheTipAndTooLittleGold()
+	public void AnswersKeepOnBackAndTakeTheTipAndAGoldAnswersPriceOrRefuseTooLittleGold()
 	{
 		GameHost host = Story(0, line: 9);	// day one's answers: free, 20 gold, the joy chip
-		string screen = host.Show();
+		string screen = host.Do("back", "wait 1", "show");
 		Assert.Contains("label " + A + "Items/1/ObjectGold/LabelGold: 20", screen);
 		Assert.Contains("label " + A + "Items/2/ObjectChip/LabelChip: Needs the Joy Chip", screen);
+		Assert.Equal(("Layer_Answer", "Talk"), (Top(), GameHost.SceneStack().Last()));
 		host.Do("tap " + A + "ObjectTip OnBuyTip", "tap " + A + "ObjectBuy OnBuy");
-		Assert.Equal(10, Play.Gold());
+		Assert.Equal(10, Gold());
 		Assert.Equal("btn_p4_1", GameHost.Find(A + "Items/1").GetComponent<UIButton>().normalSprite);
 		screen = host.Do("tap " + A + "Items/1 OnTouch", "tap Base/ItemBuy OnBuy", "show");
 		Assert.Contains("label Base/MessageBox/LabelText: " + Strings.STRING_ROW_GOLD, screen);
@@ -81,7 +77,7 @@ public class StoryTests
 		Assert.Contains("label Base/BodyTempUp/LabelNumber: +1.8℃", host.Show());
 		Assert.Contains("ManLoveUp/LabelNumber: +10", Next(host));
 		Assert.Contains("Wow, you can do all that?", Next(host));
-		Assert.Equal((90, 10, true), (Play.Gold(), User.GetManPoint(0), User.GetBodyTempCheckList(5)));
+		Assert.Equal((90, 10, true), (Gold(), User.GetManPoint(0), User.GetBodyTempCheckList(5)));
 	}
 
 	[Theory]
@@ -94,7 +90,7 @@ public class StoryTests
 		host.Do("tap Talk/QuestItem/BtnOK OnQuestOK", "wait 1");
 		PlayUntil(host, "Noah smiles a little.", answer);
 		string button = "Talk/QuestItem/Btn" + (success ? "Success" : "Fail");
-		Assert.True(GameHost.Find(button).activeInHierarchy);
+		Assert.True(Shown(button));
 		Assert.Equal(!success, User.GetQuestFailCheck(31));
 		host.Do("tap " + button + (success ? " OnQuestSuccess" : " OnQuestFail"), "wait 1");
 		Assert.Equal(success, host.Show().Contains("label Base/BodyTempUp/LabelNumber: +1.3℃"));
@@ -114,7 +110,7 @@ public class StoryTests
 		PlayUntil(host, "...Thank you. I needed that.");
 		Next(host);	// the love-up closes: leave on the chosen branch's line, the quest still to settle
 		host.Do("back", "wait 2", "tap Room OnStory", "wait 6");
-		Assert.True(GameHost.Find("Talk/QuestItem/BtnSuccess").activeInHierarchy);
+		Assert.True(Shown("Talk/QuestItem/BtnSuccess"));
 		Assert.Contains("...Thank you. I needed that.", host.Show());
 	}
 
@@ -143,7 +139,7 @@ public class StoryTests
 	[Fact]
 	public void SpecialDateNeedsHisCoupleLookAndPaysOnce()
 	{
-		GameHost host = Story(3, step: 1, gold: 100);
+		GameHost host = Story(3, step: 1, setup: () => User.AddGold(100));
 		host.Do("tap " + S + "5 OnTouch", "wait 0.5");	// Julian is locked
 		Assert.Equal("Layer_SpecialDate", Top());
 		host.Do("tap " + S + "0 OnTouch", "wait 0.5");

@@ -24,7 +24,7 @@ namespace UnityEngine
         static readonly List<Behaviour> pendingStart = new List<Behaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, double at)> invokes = new List<(MonoBehaviour, string, double)>();
-        static readonly List<(Object obj, double at)> doomed = new List<(Object, double)>();
+        static readonly List<Object> doomed = new List<Object>();
         static readonly List<(AsyncOperation op, int frame, Action work)> sceneOps = new List<(AsyncOperation, int, Action)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool backPending, paused;
@@ -33,7 +33,7 @@ namespace UnityEngine
         internal static int backFrame = -1;
         internal static double gameTime;
         internal static readonly List<SceneData> scenes = new List<SceneData>();
-        internal static SceneData activeScene, Persistent = new SceneData("DontDestroyOnLoad");
+        internal static SceneData activeScene, Persistent;
 
         static EngineHost() { Reset(); }
 
@@ -53,7 +53,7 @@ namespace UnityEngine
             }
         }
 
-        public static string ResourcesDir { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string ResourcesDir { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         static partial void ResetServices();
 
@@ -92,8 +92,8 @@ namespace UnityEngine
             Persistent = new SceneData("DontDestroyOnLoad") { loaded = true };
             Time.frameCount = 0;
             Time.timeScale = 1f;
-            Time.deltaTime = Time.unscaledDeltaTime = 0f;
-            gameTime = Time.unscaledTime = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = 0f;
+            gameTime = 0f;
             backPending = paused = quit = false;
             backFrame = -1;
             ResetServices();
@@ -144,11 +144,8 @@ namespace UnityEngine
                 return;
             WaitForTracked();
             Time.frameCount++;
-            Time.unscaledDeltaTime = Frame;
             Time.deltaTime = Frame * Time.timeScale;
             gameTime += Time.deltaTime;
-            Time.unscaledTime += Frame;
-            Time.realtimeSinceStartup += Frame;
             if (backPending)
             {
                 backFrame = Time.frameCount;
@@ -182,9 +179,9 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && c.wait is WaitForEndOfFrame)
                     Advance(c);
-            foreach (var d in doomed.ToArray())
-                if (gameTime >= d.at - 1e-6 && doomed.Remove(d))
-                    DestroyNow(d.obj);
+            foreach (Object d in doomed.ToArray())
+                if (doomed.Remove(d))
+                    DestroyNow(d);
             behaviours.RemoveAll(b => b.destroyed);
         }
 
@@ -219,7 +216,7 @@ namespace UnityEngine
             b.lateUpdate = FindMethod(b.GetType(), "LateUpdate", 0);
         }
 
-        internal static IEnumerable<GameObject> Objects() { return objects.Where(o => !o.destroyed).ToList(); }
+        internal static IEnumerable<GameObject> Objects() { return objects.ToList(); } // destroyed objects leave the list at once
 
         internal static IEnumerable<Component> ActiveComponents(Type type)
         {
@@ -361,10 +358,10 @@ namespace UnityEngine
             return any;
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
             if (obj != null)
-                doomed.Add((obj, gameTime + t));
+                doomed.Add(obj);
         }
 
         /// <summary>OnDisable then OnDestroy (for what had woken) for the whole subtree; coroutines and invokes end.</summary>
@@ -440,13 +437,7 @@ namespace UnityEngine
         /// </summary>
         internal static Object Clone(Object original)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                var copy = (Object)original.ShallowCopy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyTree(source, null, map);
             foreach (var pair in map.ToList())
@@ -572,7 +563,7 @@ namespace UnityEngine
             c.wait = y;
             if (y is WaitForSeconds w)
                 c.until = gameTime + w.seconds;
-            else if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+            else if (y is IEnumerator nested)
                 c.wait = c.child = StartRoutine(c.owner, nested, null); // a nested enumerator runs as a child coroutine
         }
 
@@ -625,8 +616,6 @@ namespace UnityEngine
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay) { invokes.Add((owner, method, gameTime + delay)); }
-        internal static void CancelInvokes(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && i.method == method); }
 
         // ---------------------------------------------------------------- scenes
 
@@ -644,14 +633,8 @@ namespace UnityEngine
             {
                 if (s.frame >= Time.frameCount)
                     continue;
-                if (!s.op.allowSceneActivation)
-                {
-                    s.op.progress = 0.9f; // Unity holds a load at 90% until activation is allowed
-                    continue;
-                }
                 sceneOps.Remove(s);
                 s.work();
-                s.op.progress = 1f;
                 s.op.isDone = true;
             }
         }
@@ -695,11 +678,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float time { get { return (float)EngineHost.gameTime; } }
-        public static float unscaledTime { get; internal set; }
-        /// <summary>Counted by frames, not by the wall clock.</summary>
-        public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         static float scale = 1f;
         public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
@@ -714,9 +692,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -728,28 +704,23 @@ namespace UnityEngine
         internal bool done, running, stopAsked;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         /// <summary>Game (scaled) time.</summary>
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
 
@@ -770,28 +741,22 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         public string name { get { return data?.name; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
-        public bool IsValid() { return data != null; }
         public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.Roots().ToArray(); }
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
-        public override bool Equals(object o) { return o is Scene s && s.data == data; }
-        public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
     }
 
     public static class SceneManager
     {
         /// <summary>Loads in the next frame: Single unloads every other scene first; the host builds the scene's root.</summary>
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             return EngineHost.QueueSceneOp(() => EngineHost.LoadNow(sceneName, mode));
         }
 
         /// <summary>Destroys the scene's root objects in the next frame.</summary>
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
-            SceneData data = scene.data;
+            SceneData data = GetSceneByName(sceneName).data;
             return data == null ? null : EngineHost.QueueSceneOp(() => EngineHost.UnloadNow(data));
         }
 
@@ -799,12 +764,5 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneAt(int index) { return new Scene { data = EngineHost.scenes[index] }; }
         public static Scene GetSceneByName(string name) { return new Scene { data = EngineHost.scenes.LastOrDefault(s => s.name == name) }; }
         public static Scene GetActiveScene() { return new Scene { data = EngineHost.activeScene }; }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded)
-                return false;
-            EngineHost.activeScene = scene.data;
-            return true;
-        }
     }
 }

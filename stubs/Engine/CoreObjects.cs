@@ -19,22 +19,17 @@ namespace UnityEngine
 
         static bool Dead(Object o) { return (object)o == null || o.destroyed; }
 
-        // Unity's rule: a destroyed object compares equal to null and tests false.
+        // Unity's rule: a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b) { return Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !Dead(o); }
         public override bool Equals(object other) { return other == null ? destroyed : other is Object o && this == o; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
-        internal object ShallowCopy() { return MemberwiseClone(); }
 
         /// <summary>A deep copy of original's hierarchy (see EngineHost.Clone); a copied component's copy for a component.</summary>
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original); }
 
-        /// <summary>Destroyed at the end of the frame (after t seconds of game time if given).</summary>
-        public static void Destroy(Object obj, float t = 0f) { EngineHost.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
+        /// <summary>Destroyed at the end of the frame.</summary>
+        public static void Destroy(Object obj) { EngineHost.ScheduleDestroy(obj); }
 
         /// <summary>Moves a root object (or a root component's object) out of every scene, so no unload destroys it.</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -45,9 +40,6 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) { return EngineHost.ActiveComponents(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type) { return EngineHost.ActiveComponents(type).ToArray(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return EngineHost.ActiveComponents(typeof(T)).Cast<T>().ToArray(); }
     }
 
     public class ScriptableObject : Object
@@ -64,11 +56,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
-        }
 
         internal GameObject(string name, bool register)
         {
@@ -93,25 +80,24 @@ namespace UnityEngine
             EngineHost.Refresh(this);
         }
 
-        /// <summary>An active object by name, or by path ("a/b" = a b whose parent is a; "/a/b" = from a root).</summary>
+        /// <summary>An active object by name (the game never passes a path).</summary>
         public static GameObject Find(string name)
         {
+            // a name, or a path: the last parts are the object's and its parents' names ("/a/b" starts at a root)
             string[] parts = name.Split('/');
-            foreach (GameObject go in EngineHost.Objects())
+            return EngineHost.Objects().FirstOrDefault(go => go.activeInHierarchy && Matches(go.transform, parts));
+        }
+
+        static bool Matches(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
             {
-                if (!go.activeInHierarchy)
-                    continue;
-                Transform t = go.transform;
-                int i = parts.Length - 1;
-                while (i >= 0 && t != null && t.name == parts[i] && (i > 0 || parts[0].Length > 0))
-                {
-                    t = t.parent;
-                    i--;
-                }
-                if (i < 0 || (i == 0 && parts[0].Length == 0 && t == null))
-                    return go;
+                if (parts[i].Length == 0)
+                    return t == null;
+                if (t == null || t.name != parts[i])
+                    return false;
             }
-            return null;
+            return true;
         }
 
         public Component AddComponent(Type type)
@@ -131,38 +117,35 @@ namespace UnityEngine
         public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 
-        /// <summary>This object and its children depth first; inactive objects only when asked.</summary>
-        IEnumerable<Component> InChildren(Type type, bool includeInactive)
+        /// <summary>This object and its children depth first; nothing under an inactive object.</summary>
+        IEnumerable<Component> InChildren(Type type)
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
                 yield break;
             foreach (Component c in GetComponents(type))
                 yield return c;
             foreach (Transform child in _transform.children.ToArray())
-                foreach (Component c in child.gameObject.InChildren(type, includeInactive))
+                foreach (Component c in child.gameObject.InChildren(type))
                     yield return c;
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return InChildren(type, includeInactive).FirstOrDefault(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return InChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+        public T GetComponentInChildren<T>() { return InChildren(typeof(T)).Cast<T>().FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>() { return InChildren(typeof(T)).Cast<T>().ToArray(); }
 
-        /// <summary>This object or the nearest parent that has one; inactive objects are passed over unless asked.</summary>
-        public Component GetComponentInParent(Type type, bool includeInactive = false)
+        /// <summary>This object or the nearest parent that has one; inactive objects are passed over.</summary>
+        public T GetComponentInParent<T>()
         {
             for (Transform t = _transform; t != null; t = t.parent)
             {
-                Component c = includeInactive || t.gameObject.activeInHierarchy ? t.gameObject.GetComponent(type) : null;
+                Component c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent(typeof(T)) : null;
                 if (c != null)
-                    return c;
+                    return (T)(object)c;
             }
-            return null;
+            return default(T);
         }
-        public T GetComponentInParent<T>(bool includeInactive = false) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
 
         void SendMessage(string methodName, object value, SendMessageOptions options, bool hasArg)
         {
@@ -183,19 +166,15 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return go.GetComponentInChildren(type, includeInactive); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
     }
 
     /// <summary>Local position and scale only: nothing in the game reads world space.</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -206,7 +185,6 @@ namespace UnityEngine
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -257,19 +235,16 @@ namespace UnityEngine
                 EngineHost.Sync(this); // OnEnable/OnDisable when active
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledCalled; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         /// <summary>Runs at once to the first yield, then on from the frame loop; ends with the object's deactivation.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var method = EngineHost.FindMethod(GetType(), methodName, value != null ? 1 : 0);
-            var routine = method == null ? null : method.Invoke(this, value != null ? new[] { value } : null) as IEnumerator;
+            var method = EngineHost.FindMethod(GetType(), methodName, 0);
+            var routine = method == null ? null : method.Invoke(this, null) as IEnumerator;
             if (routine == null)
             {
                 EngineHost.Report("error", "Coroutine '" + methodName + "' couldn't be started! (" + name + ")");
@@ -278,17 +253,12 @@ namespace UnityEngine
             return EngineHost.StartRoutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopRoutines(c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopRoutines(c => c.owner == this && c.routine == routine); }
         /// <summary>Stops only the coroutines started by this name.</summary>
         public void StopCoroutine(string methodName) { EngineHost.StopRoutines(c => c.owner == this && c.method == methodName); }
         public void StopAllCoroutines() { EngineHost.StopRoutines(c => c.owner == this); }
 
         /// <summary>Calls the method (any visibility) after time seconds of game time, even if the object is inactive.</summary>
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
-        public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
     }
 
     /// <summary>No sound device: the audio toolkit stand-in records what plays; the game only sets loop.</summary>

@@ -36,7 +36,7 @@ namespace UnityEngine
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> placeholders = new Dictionary<string, Object>();
-        static readonly string[] textExtensions = { ".txt", ".json", ".xml", ".csv", ".bytes" };
+        static readonly string[] textExtensions = { ".txt", ".json", ".xml" };
 
         public static Object Load(string path)
         {
@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets()
         {
-            return new AsyncOperation { isDone = true, progress = 1f };
+            return new AsyncOperation { isDone = true };
         }
 
         public static T Load<T>(string path) where T : Object
@@ -115,28 +115,18 @@ namespace UnityEngine
 
     public enum TextureFormat { RGB24 = 3 }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
-    public class RenderTexture : Texture
+    /// <summary>Nothing renders into it here.</summary>
+    public class RenderTexture : Object
     {
         public static RenderTexture active { get; set; }
 
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
+        internal readonly int width, height;
         readonly byte[] pixels;   // RGBA, bottom row first as in Unity
-
-        Texture2D() : this(1, 1, TextureFormat.RGB24, false) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
@@ -250,17 +240,17 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key, int defaultValue)
         {
             return Prefs.ints.TryGetValue(key, out int value) ? value : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
+        public static float GetFloat(string key, float defaultValue)
         {
             return Prefs.floats.TryGetValue(key, out float value) ? value : defaultValue;
         }
 
-        public static string GetString(string key, string defaultValue = "")
+        public static string GetString(string key, string defaultValue)
         {
             return Prefs.strings.TryGetValue(key, out string value) ? value : defaultValue;
         }
@@ -300,7 +290,6 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(EngineHost.DataDir);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
         }
 

@@ -109,17 +109,15 @@ namespace UnityEngine
     {
         readonly ClipPlayer player = new ClipPlayer();
 
-        /// <summary>The default clip, played by Play().</summary>
-        public AnimationClip clip { get; set; }
-
         public bool isPlaying
         {
             get { return player.Playing != null; }
         }
 
+        /// <summary>Plays the default clip, which only the editor sets: here there is none, so nothing plays.</summary>
         public bool Play()
         {
-            return clip != null && Play(clip.name);
+            return false;
         }
 
         /// <summary>As in Unity, a clip that is already playing goes on without rewinding.</summary>

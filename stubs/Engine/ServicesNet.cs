@@ -140,7 +140,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The stand-in bundle lists its asset names, one a line; a listed name loads as a blank asset.</summary>
+    /// <summary>The stand-in bundle lists its asset names, one a line (`#` starts a comment); a listed name loads as a blank asset.</summary>
     public class AssetBundle : Object
     {
         readonly HashSet<string> names = new HashSet<string>();
@@ -148,8 +148,11 @@ namespace UnityEngine
         internal AssetBundle(string listing)
         {
             foreach (string line in listing.Split('\n'))
-                if (line.Trim().Length > 0)
-                    names.Add(line.Trim());
+            {
+                string name = line.Split('#')[0].Trim();
+                if (name.Length > 0)
+                    names.Add(name);
+            }
         }
 
         public Object LoadAsset(string name, Type type)

@@ -19,7 +19,6 @@ public static class AudioController
 			GameObject go = new GameObject("AudioObject " + audioID);
 			go.AddComponent<AudioSource>();
 			audio = go.AddComponent<AudioObject>();
-			audio.audioID = audioID;
 			sObjects[audioID] = audio;
 		}
 		audio.Play(volume);
@@ -72,7 +71,6 @@ public static class AudioController
 // A playing sound; what is heard is volume times the fade, which FadeIn/FadeOut move over game time.
 public class AudioObject : MonoBehaviour
 {
-	public string audioID;
 	public float volume;
 
 	bool mPlaying;

@@ -67,10 +67,10 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar { }
 
+// The game only sets its tabs; nothing reads them back.
 public class UIToggle : MonoBehaviour
 {
-	public bool value;
-	public void Set(bool state, bool notify) { value = state; }
+	public void Set(bool state, bool notify) { }
 }
 
 public class UIInput : MonoBehaviour

@@ -12,16 +12,9 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type;
-		public double Amount;
-	}
+	public class Reward : EventArgs { }
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message;
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
 	public class RewardBasedVideoAd
 	{
@@ -64,7 +57,7 @@ namespace GoogleMobileAds.Api
 				if (OnAdStarted != null)
 					OnAdStarted(this, EventArgs.Empty);
 				if (OnAdRewarded != null)
-					OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+					OnAdRewarded(this, new Reward());
 				if (OnAdClosed != null)
 					OnAdClosed(this, EventArgs.Empty);
 			});

@@ -54,27 +54,22 @@ namespace SA.IOSNative.StoreKit
 	}
 }
 
-/// <summary>Google Play's answer to a billing call; 0 is success.</summary>
+/// <summary>Google Play's answer to a billing call.</summary>
 public class BillingResult
 {
-	public BillingResult(int response, string message, GooglePurchaseTemplate purchase = null)
+	public BillingResult(bool isSuccess, GooglePurchaseTemplate purchase = null)
 	{
-		Response = response;
-		Message = message;
+		IsSuccess = isSuccess;
 		Purchase = purchase;
 	}
 
-	public int Response { get; private set; }
-	public string Message { get; private set; }
+	public bool IsSuccess { get; private set; }
 	public GooglePurchaseTemplate Purchase { get; private set; }
-	public bool IsSuccess { get { return Response == 0; } }
 }
 
 public class GooglePurchaseTemplate
 {
 	public string SKU;
-	public string OrderId;
-	public string Token;
 	public string OriginalJson;
 }
 
@@ -115,13 +110,13 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
 	public void Connect(string base64PublicKey)
 	{
 		Debug.Log("billing: connect");
-		SdkRunner.Later(() => Raise(ActionBillingSetupFinished, new BillingResult(0, "Setup successful.")));
+		SdkRunner.Later(() => ActionBillingSetupFinished?.Invoke(new BillingResult(true)));
 	}
 
 	public void RetrieveProducDetails()
 	{
 		Debug.Log("billing: product details for " + string.Join(", ", products));
-		SdkRunner.Later(() => Raise(ActionRetrieveProducsFinished, new BillingResult(0, "Inventory refresh done.")));
+		SdkRunner.Later(() => ActionRetrieveProducsFinished?.Invoke(new BillingResult(true)));
 	}
 
 	public void Purchase(string sku)
@@ -131,15 +126,15 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
 		{
 			if (!TestStorePays)
 			{
-				Raise(ActionProductPurchased, new BillingResult(1, "Payment not made."));
+				ActionProductPurchased?.Invoke(new BillingResult(false));
 				return;
 			}
 			orders++;
-			GooglePurchaseTemplate purchase = new GooglePurchaseTemplate { SKU = sku, OrderId = "GPA.0000-" + orders, Token = Guid.NewGuid().ToString("N") };
+			GooglePurchaseTemplate purchase = new GooglePurchaseTemplate { SKU = sku };
 			purchase.OriginalJson = string.Format("{{\"orderId\":\"{0}\",\"productId\":\"{1}\",\"purchaseTime\":{2},\"purchaseState\":0,\"purchaseToken\":\"{3}\"}}",
-				purchase.OrderId, sku, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), purchase.Token);
+				"GPA.0000-" + orders, sku, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), Guid.NewGuid().ToString("N"));
 			Inventory.held.Add(purchase);
-			Raise(ActionProductPurchased, new BillingResult(0, "Purchase successful.", purchase));
+			ActionProductPurchased?.Invoke(new BillingResult(true, purchase));
 		});
 	}
 
@@ -148,17 +143,7 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
 		GooglePurchaseTemplate purchase = Inventory.held.Find(p => p.SKU == sku);
 		Inventory.held.Remove(purchase);
 		Debug.Log("billing: consume " + sku);
-		SdkRunner.Later(() => Raise(ActionProductConsumed, new BillingResult(0, "Consume successful.", purchase)));
-	}
-
-	/// <summary>Skips handlers whose object has been destroyed since they subscribed (a test's EngineHost.Reset).</summary>
-	static void Raise(Action<BillingResult> handlers, BillingResult result)
-	{
-		if (handlers == null)
-			return;
-		foreach (Action<BillingResult> handler in handlers.GetInvocationList())
-			if (!(handler.Target is UnityEngine.Object owner) || owner != null)
-				handler(result);
+		SdkRunner.Later(() => ActionProductConsumed?.Invoke(new BillingResult(true, purchase)));
 	}
 }
 

@@ -25,7 +25,6 @@ namespace TwitterKit.Unity
 	public class TwitterSession
 	{
 		public long id;
-		public string userName;
 	}
 
 	public class ApiError
@@ -42,7 +41,7 @@ namespace TwitterKit.Unity
 
 		public static void LogIn(Action<TwitterSession> successCallback, Action<ApiError> failureCallback)
 		{
-			Session = new TwitterSession { id = 1, userName = "player" };
+			Session = new TwitterSession { id = 1 };
 			successCallback(Session);
 		}
 

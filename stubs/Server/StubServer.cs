@@ -13,7 +13,7 @@ using System.Text.Json;
 using System.Threading;
 using System.Web;
 
-public sealed class StubServer : IDisposable
+public sealed class StubServer
 {
 	class Product { public int product_idx; public string product_id; public int product_type, product_cost, product_give_cash, product_bonus; }
 	class Reward { public int compIdx, compCnt; }
@@ -24,12 +24,9 @@ public sealed class StubServer : IDisposable
 	static readonly JsonSerializerOptions Json = new JsonSerializerOptions {
 		IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
-	/// <summary>The Data folder beside this source file (talk scripts come from the repo's src/Resources/Xml/EN).</summary>
-	public static string DefaultDataDir => Path.Combine(Path.GetDirectoryName(SourcePath()), "Data");
 	static string SourcePath([CallerFilePath] string path = "") => path;
 
 	readonly HttpListener listener = new HttpListener();
-	readonly Thread thread;
 	readonly string dataDir, xmlDir;
 	readonly List<Product> products;
 	readonly List<Coupon> coupons;
@@ -44,8 +41,10 @@ public sealed class StubServer : IDisposable
 		Thread.Sleep(Timeout.Infinite);
 	}
 
-	/// <summary>Listens on 127.0.0.1:port serving dataDir (null: DefaultDataDir) until Stop.</summary>
-	public static StubServer Start(int port, string dataDir = null) => new StubServer(port, Path.GetFullPath(dataDir ?? DefaultDataDir));
+	/// <summary>Listens on 127.0.0.1:port serving dataDir (null: the Data folder beside this source file; talk scripts
+	/// come from the repo's src/Resources/Xml/EN) for as long as the process runs.</summary>
+	public static StubServer Start(int port, string dataDir = null) =>
+		new StubServer(port, Path.GetFullPath(dataDir ?? Path.Combine(Path.GetDirectoryName(SourcePath()), "Data")));
 
 	StubServer(int port, string dataDir)
 	{
@@ -57,20 +56,11 @@ public sealed class StubServer : IDisposable
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Prefixes.Add("http://localhost:" + port + "/");
 		listener.Start();
-		thread = new Thread(Serve) { IsBackground = true };
-		thread.Start();
+		new Thread(Serve) { IsBackground = true }.Start();
 		Console.Error.WriteLine("server: listening on http://127.0.0.1:" + port + "/, data " + dataDir);
 	}
 
 	T Load<T>(string name) => JsonSerializer.Deserialize<T>(File.ReadAllText(Path.Combine(dataDir, name)), Json);
-
-	public void Stop()
-	{
-		listener.Close();
-		thread.Join();
-	}
-
-	public void Dispose() => Stop();
 
 	void Serve()
 	{
