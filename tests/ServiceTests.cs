@@ -26,6 +26,8 @@ public class ServiceTests
 		Assert.Equal(gold + 100, Gold());
 		Assert.Contains("toast: This coupon has already been used.", UseCode(host, "GOLD0100FREE"));
 		Assert.Equal(gold + 100, Gold());
+		Assert.Null(GameHost.Find(Coupon)); // each popup is a copy of the prefab, destroyed on close
+		Assert.NotNull(GameHost.Find("Main/PromoCode_Global_Prefab"));
 	}
 
 	[Fact]
