@@ -1,6 +1,7 @@
-// What every job rests on: the scene change's fade, and the data (every script the story flows and quests name
-// is there, parses and keeps its answer columns in step).
+// What every job rests on: a scene's layer stack and wait queue, the talk reader's tag rule, the scene change's
+// fade, and the data (every script the story flows and quests name is there, parses and keeps its answer columns in step).
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,6 +9,52 @@ using Xunit;
 
 public class FoundationTests
 {
+	[Fact]
+	public void LayersStackQueueAndCloseOnBack()
+	{
+		GameHost host = Play.Room();
+		SceneRoom room = GameHost.Find("Room").GetComponent<SceneRoom>();
+		LayerMessageBox box = GameHost.Find("Base/MessageBox").GetComponent<LayerMessageBox>();
+		Assert.Equal(new[] { "Premium" }, GameHost.OpenLayers());	// the room opens the offer itself
+		box.SetMessage("queued");
+		room.AddWaitLayer(box);
+		Assert.False(box.gameObject.activeSelf);
+		host.Do("tap Room/Premium OnClose", "wait 0.3");
+		Assert.Empty(GameHost.OpenLayers());	// the room waits waitLayerTime (0.5 s)
+		Assert.Contains("label Base/MessageBox/LabelText: queued", host.Do("wait 0.3", "show"));
+		room.AddLayer(room.Premium);
+		Assert.Equal(new[] { "Premium", "MessageBox" }, GameHost.OpenLayers());
+		host.Run("back");
+		Assert.Equal(new[] { "MessageBox" }, GameHost.OpenLayers());
+		box.backKeyEnable = false;
+		host.Run("back");
+		Assert.Equal(new[] { "MessageBox" }, GameHost.OpenLayers());
+		box.backKeyEnable = true;
+		host.Do("back", "back", "wait 1");
+		Assert.Equal("Base > Main", string.Join(" > ", GameHost.SceneStack()));
+	}
+
+	[Fact]
+	public void TalkReaderSkipsLinesTaggedForOtherAnswers()
+	{
+		Play.Start();
+		TalkManager talk = new GameObject("Talk").AddComponent<TalkManager>();
+		for (IEnumerator load = talk.LoadData("robot_day1"); load.MoveNext();) { }
+		int select = talk.Datas.FindIndex(d => d.type == (int)TalkManager.TYPE.SELECT);
+		talk.Seek(select + 1);
+		Assert.Equal(0, talk.NextTalkData().tag);	// no answer: every tagged branch is skipped
+		foreach (string tag in talk.Datas[select].s_tags.Split('\n'))
+		{
+			talk.Tag = int.Parse(tag);
+			talk.Seek(select + 1);
+			Assert.Equal(talk.Tag, talk.NextTalkData().tag);
+			Assert.Equal(0, talk.NextTalkData().tag);
+		}
+		talk.Seek(talk.Datas.Count);
+		Assert.True(talk.IsEnd());
+		Assert.Null(talk.NextTalkData());
+	}
+
 	[Fact]
 	public void SceneChangeFadesInAndLeavesTheFadeHidden()
 	{
