@@ -65,18 +65,21 @@ public class GameHost
 	}
 
 	/// <summary>The object at PATH: the first part is a scene root's name, the rest a path below it.</summary>
+	/// <summary>A name that several children share is told apart as NAME#2, NAME#3, ...</summary>
 	public static GameObject Find(string path)
 	{
-		string[] parts = path.Split('/', 2);
-		foreach (GameObject root in Roots())
+		string[] parts = path.Split('/');
+		foreach (GameObject root in Roots().Where(r => r.name == parts[0]))
 		{
-			if (root.name != parts[0])
-				continue;
-			if (parts.Length == 1)
-				return root;
-			Transform child = root.transform.Find(parts[1]);
-			if (child != null)
-				return child.gameObject;
+			Transform at = root.transform;
+			for (int i = 1; i < parts.Length && at != null; i++)
+			{
+				string[] name = parts[i].Split('#');
+				int nth = name.Length > 1 ? int.Parse(name[1]) : 1;
+				at = Enumerable.Range(0, at.childCount).Select(at.GetChild).Where(c => c.name == name[0]).Skip(nth - 1).FirstOrDefault();
+			}
+			if (at != null)
+				return at.gameObject;
 		}
 		return null;
 	}
@@ -188,10 +191,22 @@ public class GameHost
 
 	static string PathOf(Transform transform)
 	{
-		string path = transform.name;
-		for (Transform t = transform.parent; t != null; t = t.parent)
-			path = t.name + "/" + path;
+		string path = null;
+		for (Transform t = transform; t != null; t = t.parent)
+			path = NameOf(t) + (path == null ? "" : "/" + path);
 		return path;
+	}
+
+	/// <summary>The object's name, with #N where earlier siblings share it (as Find reads it).</summary>
+	static string NameOf(Transform t)
+	{
+		if (t.parent == null)
+			return t.name;
+		int nth = 1;
+		for (int i = 0; t.parent.GetChild(i) != t; i++)
+			if (t.parent.GetChild(i).name == t.name)
+				nth++;
+		return nth == 1 ? t.name : t.name + "#" + nth;
 	}
 
 	string Tree(string path)
