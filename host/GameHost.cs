@@ -64,8 +64,8 @@ public class GameHost
 		return output;
 	}
 
-	/// <summary>The object at PATH: the first part is a scene root's name, the rest a path below it.</summary>
-	/// <summary>A name that several children share is told apart as NAME#2, NAME#3, ...</summary>
+	/// <summary>The object at PATH: the first part is a scene root's name, the rest a path below it; a name that several
+	/// children share is told apart as NAME#2, NAME#3, ...</summary>
 	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split('/');

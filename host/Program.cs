@@ -1,4 +1,4 @@
-// The start: reads the commands of DESIGN.md from standard input, one a line, and prints what they show.
+// The start: reads the commands that README.md lists from standard input, one a line, and prints what they show.
 using System;
 
 public static class Program

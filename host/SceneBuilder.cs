@@ -225,6 +225,10 @@ public static class SceneBuilder
 					case "set":
 						field.SetValue(component, Value(string.Join(" ", rule.Skip(2)), field.FieldType));
 						break;
+					case "disable":
+						// the field's behaviour starts disabled
+						((Behaviour)value).enabled = false;
+						break;
 					case "under":
 						// `under KEY FIELD`: the field's object sits inside the object of FIELD of the same component
 						Transform box = Objects(component.GetType().GetField(rule[2]).GetValue(component)).First().transform;

@@ -7,11 +7,11 @@ using System.Collections;
 /// </summary>
 public class CouponID : Singleton<CouponID>
 {
-	public string UserID { get; private set; }
+	public string UserID;
 	/// <summary>
 	/// True while the server is being asked.
 	/// </summary>
-	public bool IsAsking { get; private set; }
+	public bool IsAsking;
 
 	void Awake()
 	{

@@ -1,16 +1,19 @@
-// Coupon and time-event server: form POSTs to URL + name, JSON answers.
-//   user  (device)       {"result":"OK","userId":"<new id>"}
-//   use   (userId, code) {"result":"OK","rewards":[{"compIdx":0,"compCnt":100}, ...]}
-//                        or {"result":"FAIL","code":"CUA"|"IC"|"CUBU","message":"..."}
-//                        (CUA used by this player, IC unknown code, CUBU over the player's limit)
-//   event (userId)       {"result":"OK","events":[{"eventId":"e1","compList":[{"compIdx":0,"compCnt":30}]}]}
-//                        the running events this player has not received; answering one records it.
-// compIdx: 0 gold (compCnt = amount), 1000 ad-free double package, 1001 premium package,
-// 1002-1005 packages, 100XY outfit, 200X couple look, 300X chip, 400X answer.
 using UnityEngine;
 using System;
 using System.Collections;
 
+/// <summary>
+/// Uses a promo code for this player on the coupon server.
+/// The coupon and time-event server: form POSTs to URL + name, JSON answers.
+///   user  (device)       {"result":"OK","userId":"..."}, the same id for the same device
+///   use   (userId, code) {"result":"OK","rewards":[{"compIdx":0,"compCnt":100}, ...]}
+///                        or {"result":"FAIL","code":"CUA"|"IC"|"CUBU","message":"..."}
+///                        (CUA used by this player, IC unknown code, CUBU over the player's limit)
+///   event (userId)       {"result":"OK","events":[{"eventId":"e1","compList":[{"compIdx":0,"compCnt":30}]}]}
+///                        the running events this player has not received; answering one records it.
+/// compIdx: 0 gold (compCnt = amount), 1000 ad-free double package, 1001 premium package,
+/// 1002-1005 packages, 100XY outfit, 200X couple look, 300X chip, 400X answer.
+/// </summary>
 public class CouponManager : Singleton<CouponManager>
 {
 	public const string URL = "http://coupon.example/couponService/global/";

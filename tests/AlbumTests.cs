@@ -1,4 +1,4 @@
-// JOBS.md 17: the album, its folders, memory tiles, illustrations, epilogue replay and secret illustration.
+// The album, its folders, memory tiles, illustrations, epilogue replay and secret illustration.
 // Memories are opened as the story flows leave them: through UserInfoManager before the album opens.
 using Xunit;
 using static Play;

@@ -1,18 +1,14 @@
-// JOBS.md 13-16: the contest, the power-off day, the ending choice, the epilogue and the game reset.
-using System;
+// The contest, the power-off day, the ending choice, the epilogue and the game reset.
 using System.Linq;
 using Xunit;
 using static Play;
 
 public class EndingTests
 {
-	/// <summary>Play.Story with an ending counted, so the talk's skip button shows.</summary>
-	static GameHost Story(int day, int step, Action setup = null, bool skip = true, int line = 0) => Play.Story(day, step, line, skip, setup);
-
 	/// <summary>The power-off step, reached from the last line of that day's script.</summary>
 	static GameHost PowerOff()
 	{
-		GameHost host = Story(6, 0, line: 9);
+		GameHost host = Story(6, 0, 9, skip: true);
 		host.Do("tap Talk/TopBar/BtnSkip OnSkip", "wait 3");
 		return host;
 	}
@@ -20,7 +16,7 @@ public class EndingTests
 	[Fact]
 	public void ContestWonPlaysTheWinStoryAndPaysContestGoldToAllSixMen()
 	{
-		GameHost host = Story(4, 1, () => User.AddHeroinStat(0, 100));
+		GameHost host = Story(4, 1, skip: true, setup: () => User.AddHeroinStat(0, 100));
 		string screen = host.Show();
 		Assert.Contains("label Contest/N1Stat/3/LabelParam: 35", screen);
 		Assert.Contains("label Contest/LabelHeroinTotalStatName: Total 100", screen);
@@ -37,7 +33,7 @@ public class EndingTests
 	[Fact]
 	public void ContestLostWarnsThenBackReturnsAndNextPlaysTheLoss()
 	{
-		GameHost host = Story(4, 1);
+		GameHost host = Story(4, 1, skip: true);
 		Assert.Contains("layers: Layer_Warning", host.Do("tap Contest OnGo", "wait 1", "show"));
 		Assert.Contains("scene: Room", host.Do("tap Contest/Layer_Warning OnBack", "wait 2", "show"));
 		Assert.Equal(1, User.GetStoryStep());
@@ -87,7 +83,7 @@ public class EndingTests
 	[Fact]
 	public void EndingRefusesLockedAndUnhappyMenAndPlaysTheChosenMansEnding()
 	{
-		GameHost host = Story(15, 1, () => User.AddManPoint(0, 150));
+		GameHost host = Story(15, 1, skip: true, setup: () => User.AddManPoint(0, 150));
 		Assert.Contains("scene: Ending", host.Do("tap Ending OnManSave", "wait 1", "show"));
 		Assert.Contains("is disabled", host.Run("tap Ending/Items/5/BtnFolder OnTouch"));
 		Assert.Contains("is disabled", host.Run("tap Ending/Items/1/BtnFolder OnTouch"));
@@ -101,7 +97,7 @@ public class EndingTests
 	[Fact]
 	public void FreeEndingPlaysTheSoloEnding()
 	{
-		GameHost host = Story(15, 1);
+		GameHost host = Story(15, 1, skip: true);
 		Assert.Contains("walk her own way", host.Do("tap Ending OnFreeEnding", "wait 2", "show"));
 		Assert.Equal(-1, User.GetChoiceMan());
 		Assert.True(User.GetSoloEnding());
@@ -110,7 +106,7 @@ public class EndingTests
 	[Fact]
 	public void EpilogueThreeStoriesThenResetClearsTheGameAndCountsTheEnding()
 	{
-		GameHost host = Story(15, 3, () => User.SetChoiceMan(0), false);
+		GameHost host = Story(15, 3, setup: () => User.SetChoiceMan(0));
 		string[] first = { "The first morning together.", "A quiet day at home.", "Years later" };
 		for (int i = 0; i < 3; i++)
 		{

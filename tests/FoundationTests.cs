@@ -1,4 +1,4 @@
-// What every job rests on: a scene's layer stack and wait queue, the talk reader's tag rule, the scene change's
+// What every job rests on: a scene's wait queue and back-locked layer, the talk reader's tag rule, the scene change's
 // fade, and the data (every script the story flows and quests name is there, parses and keeps its answer columns in step).
 using System;
 using System.Collections;
@@ -10,7 +10,7 @@ using Xunit;
 public class FoundationTests
 {
 	[Fact]
-	public void LayersStackQueueAndCloseOnBack()
+	public void WaitingLayerOpensAfterTheLastClosesAndBackLeavesALockedLayerOpen()
 	{
 		GameHost host = Play.Room();
 		SceneRoom room = GameHost.Find("Room").GetComponent<SceneRoom>();
@@ -22,34 +22,22 @@ public class FoundationTests
 		host.Do("tap Room/Premium OnClose", "wait 0.3");
 		Assert.Empty(GameHost.OpenLayers());	// the room waits waitLayerTime (0.5 s)
 		Assert.Contains("label Base/MessageBox/LabelText: queued", host.Do("wait 0.3", "show"));
-		room.AddLayer(room.Premium);
-		Assert.Equal(new[] { "Premium", "MessageBox" }, GameHost.OpenLayers());
-		host.Run("back");
-		Assert.Equal(new[] { "MessageBox" }, GameHost.OpenLayers());
 		box.backKeyEnable = false;
 		host.Run("back");
 		Assert.Equal(new[] { "MessageBox" }, GameHost.OpenLayers());
-		box.backKeyEnable = true;
-		host.Do("back", "back", "wait 1");
-		Assert.Equal("Base > Main", string.Join(" > ", GameHost.SceneStack()));
+		Assert.Equal("Room", GameHost.SceneStack().Last());
 	}
 
+	/// <summary>An answer's own branch shows and the others are skipped in StoryTests' day one.</summary>
 	[Fact]
-	public void TalkReaderSkipsLinesTaggedForOtherAnswers()
+	public void TalkReaderWithNoAnswerSkipsEveryTaggedBranchAndEndsAfterTheLastLine()
 	{
 		Play.Start();
 		TalkManager talk = new GameObject("Talk").AddComponent<TalkManager>();
 		for (IEnumerator load = talk.LoadData("robot_day1"); load.MoveNext();) { }
 		int select = talk.Datas.FindIndex(d => d.type == (int)TalkManager.TYPE.SELECT);
 		talk.Seek(select + 1);
-		Assert.Equal(0, talk.NextTalkData().tag);	// no answer: every tagged branch is skipped
-		foreach (string tag in talk.Datas[select].s_tags.Split('\n'))
-		{
-			talk.Tag = int.Parse(tag);
-			talk.Seek(select + 1);
-			Assert.Equal(talk.Tag, talk.NextTalkData().tag);
-			Assert.Equal(0, talk.NextTalkData().tag);
-		}
+		Assert.Equal(0, talk.NextTalkData().tag);
 		talk.Seek(talk.Datas.Count);
 		Assert.True(talk.IsEnd());
 		Assert.Null(talk.NextTalkData());

@@ -1,4 +1,4 @@
-// JOBS.md 1: the launch through the intro gates and the bundle download into Main; the second launch; no server.
+// The launch through the intro gates and the bundle download into Main; the second launch; no server.
 using System.Linq;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// JOBS.md 2, 3, 4, 8, 21, 22: the main screen's daily check-in and time event, settings, edit panel, back key and music.
+// The main screen's daily check-in and time event, settings, edit panel, back key and music.
 using System;
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// JOBS.md 9 and 10: the prologue into the Room, and the Room's parts.
+// The prologue into the Room, and the Room's parts.
 using System.Reflection;
 using System.Threading;
 using UnityEngine;

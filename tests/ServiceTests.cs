@@ -1,5 +1,5 @@
-// JOBS.md 5-7 and 18-20: the gold screen, social events, promo codes, purchases, offerwalls and share rewards,
-// through the game's screens, the SDK stand-ins and the stub server. (The time event, 8: MainScreenTests.)
+// The gold screen, social events, promo codes, purchases, offerwalls and share rewards,
+// through the game's screens, the SDK stand-ins and the stub server. (The time event: MainScreenTests.)
 using System;
 using Xunit;
 using static Play;

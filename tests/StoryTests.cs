@@ -1,4 +1,4 @@
-// JOBS.md 11-12: a story day in Talk (every kind of line, answers, quest, skip, resume, day end) and the dates.
+// A story day in Talk (every kind of line, answers, quest, skip, resume, day end) and the dates.
 using System.Linq;
 using System.Threading;
 using UnityEngine;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the frame loop, the script lifecycle, coroutines, Invoke,
 // Destroy, Instantiate's copy, SendMessage's delivery, Time and Input (engine not available here).
-// The host drives it through EngineHost (see /work/shared/DESIGN.md and the team contract).
+// The host drives it through EngineHost.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -35,20 +35,14 @@ namespace UnityEngine
 
     public static class ColorUtility
     {
-        /// <summary>Reads "#RGB", "#RRGGBB" or "#RRGGBBAA"; leaves color at default(Color) and answers false otherwise.</summary>
+        /// <summary>Reads "#RRGGBB"; leaves color at default(Color) and answers false otherwise.</summary>
         public static bool TryParseHtmlString(string html, out Color color)
         {
             color = default(Color);
-            if (string.IsNullOrEmpty(html) || html[0] != '#')
+            if (string.IsNullOrEmpty(html) || html.Length != 7 || html[0] != '#'
+                || !uint.TryParse(html.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v))
                 return false;
-            string hex = html.Substring(1);
-            if (hex.Length == 3)
-                hex = string.Concat(hex[0], hex[0], hex[1], hex[1], hex[2], hex[2]);
-            if (hex.Length == 6)
-                hex += "FF";
-            if (hex.Length != 8 || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v))
-                return false;
-            color = new Color((v >> 24) / 255f, ((v >> 16) & 255) / 255f, ((v >> 8) & 255) / 255f, (v & 255) / 255f);
+            color = new Color((v >> 16) / 255f, ((v >> 8) & 255) / 255f, (v & 255) / 255f);
             return true;
         }
     }
@@ -66,7 +60,7 @@ namespace UnityEngine
     public static class Random
     {
         static readonly System.Random rng = new System.Random();
-        /// <summary>Both ends included.</summary>
+        /// <summary>min included, max excluded.</summary>
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         /// <summary>max excluded (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

@@ -1,4 +1,4 @@
-// Stand-in for the audio toolkit (AudioController, AudioObject): no sound device; it keeps what plays, volumes and fades.
+// Stand-in for the audio toolkit (AudioController, AudioObject): no sound device; it keeps what plays and its volume.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -68,14 +68,14 @@ public static class AudioController
 	}
 }
 
-// A playing sound; what is heard is volume times the fade, which FadeIn/FadeOut move over game time.
+// A playing sound. No sound is heard, so no fade level is kept: a fade-in changes nothing, and a fade-out
+// stops the sound when its time has run in game time.
 public class AudioObject : MonoBehaviour
 {
 	public float volume;
 
 	bool mPlaying;
-	float mFade = 1f;
-	float mFadeSpeed;
+	float mFadeOutLeft;
 
 	internal bool IsPlaying() { return mPlaying; }
 
@@ -83,8 +83,7 @@ public class AudioObject : MonoBehaviour
 	{
 		this.volume = volume;
 		mPlaying = true;
-		mFade = 1f;
-		mFadeSpeed = 0f;
+		mFadeOutLeft = 0f;
 	}
 
 	internal void Stop(float fadeOut)
@@ -94,32 +93,23 @@ public class AudioObject : MonoBehaviour
 		else
 		{
 			mPlaying = false;
-			mFadeSpeed = 0f;
+			mFadeOutLeft = 0f;
 		}
 	}
 
-	public void FadeIn(float time)
-	{
-		mFade = time > 0f ? 0f : 1f;
-		mFadeSpeed = time > 0f ? 1f / time : 0f;
-	}
+	public void FadeIn(float time) { }
 
 	public void FadeOut(float time)
 	{
 		if (time <= 0f)
 			Stop(0f);
 		else
-			mFadeSpeed = -1f / time;
+			mFadeOutLeft = time;
 	}
 
 	void Update()
 	{
-		if (mFadeSpeed == 0f)
-			return;
-		mFade = Mathf.Min(1f, Mathf.Max(0f, mFade + mFadeSpeed * Time.deltaTime));
-		if (mFade >= 1f)
-			mFadeSpeed = 0f;
-		else if (mFade <= 0f)
+		if (mFadeOutLeft > 0f && (mFadeOutLeft -= Time.deltaTime) <= 0f)
 			Stop(0f);
 	}
 }

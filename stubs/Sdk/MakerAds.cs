@@ -56,7 +56,7 @@ public class BecomeAdPlugin : SA.Common.Pattern.Singleton<BecomeAdPlugin>
 
 	class Bridge : AndroidJavaObject
 	{
-		public Bridge() : base("com.become.adplugin.BecomeAdPlugin") { }
+		public Bridge() : base("BecomeAdPlugin") { }
 
 		public override void Call(string methodName, params object[] args)
 		{

@@ -31,6 +31,7 @@ public sealed class StubServer
 	readonly List<Product> products;
 	readonly List<Coupon> coupons;
 	readonly List<TimeEvent> events;
+	readonly Dictionary<string, string> players = new Dictionary<string, string>();
 	readonly Dictionary<string, List<Coupon>> used = new Dictionary<string, List<Coupon>>();
 	readonly HashSet<string> given = new HashSet<string>();
 	readonly Dictionary<string, List<object>> bills = new Dictionary<string, List<object>>();
@@ -90,7 +91,7 @@ public sealed class StubServer
 		case "/UserBillLogList": return Item(new { msgcode = "10000", billLogList = Bills(form["user_id"]) });
 		case "/v3/PurchaseVerification": return Item(new { msgcode = Verify(form["json"], form["user_id"]) });
 		case "/GetServerTimer": return Item(new { servertime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
-		case "/couponService/global/user": return new { result = "OK", userId = Guid.NewGuid().ToString("N") };
+		case "/couponService/global/user": return new { result = "OK", userId = Player(form["device"] ?? "") };
 		case "/couponService/global/use": return Use(form["userId"] ?? "", form["code"] ?? "");
 		case "/couponService/global/event": return Events(form["userId"] ?? "");
 		}
@@ -126,6 +127,13 @@ public sealed class StubServer
 		if (product == null) return "20000";
 		Bills(userId).Add(new { product_idx = product.product_idx, product_id = id, reg_date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
 		return "10000";
+	}
+
+	/// <summary>The coupon player of a device: a new id on the device's first call, the same one after.</summary>
+	string Player(string device)
+	{
+		if (!players.TryGetValue(device, out string id)) players[device] = id = Guid.NewGuid().ToString("N");
+		return id;
 	}
 
 	object Use(string userId, string code)
