@@ -107,6 +107,7 @@ public class StoryTests
 		Assert.Equal(2, User.GetStoryLine());
 		Assert.Contains("Long day. I'm so tired.", host.Do("tap Room OnStory", "wait 6", "show"));
 		Assert.True(GameHost.Find("Talk/LayoutCharacter/2").activeSelf);	// the heroine is back in her place
+		Assert.StartsWith("refused", host.Run("tap Talk/LayoutCharacter/2/BtnTouch OnTouchBox"));	// she has no line shown to touch
 		PlayUntil(host, "...Thank you. I needed that.");
 		Next(host);	// the love-up closes: leave on the chosen branch's line, the quest still to settle
 		host.Do("back", "wait 2", "tap Room OnStory", "wait 6");
