@@ -74,9 +74,9 @@ public class AdpopcornHandler : MonoBehaviour
             return;
         }
         
-        oldRewardKey = rewardkey;
         if (reward > 0 && BecomeOfferwallAds.Instance.GivePointForUser(reward)) 
         {
+            oldRewardKey = rewardkey;
             BecomeOfferwallAds.Instance.SendRetention("Adpopcorn");
             IgaworksUnityAOS.IgaworksUnityPluginAOS.Adpopcorn.didGiveRewardItem(cv, rewardkey);
         }

@@ -380,9 +380,9 @@ public class LayerAnswer : BCLayer {
 
 				int gold = int.Parse(Golds[selectAnswer]);
 
-				// The man's bonus points are added only for free or chip answers, never for
-				// answers bought with gold; a missing gold column gives no bonus.
-				if(gold == 0 || gold >= 1000) {
+				// The man's bonus points are added only for answers bought with gold, never for
+				// free or chip answers; a missing gold column gives no bonus.
+				if(gold > 0 && gold < 1000) {
 
 					point += Singleton<UserInfoManager>.Instance.GetManAddPoint(_manIndex);
 				}

@@ -45,8 +45,13 @@ public class NRollingLabel : UILabel
         }
         else
         {
-            // An inactive object cannot run coroutines, so the text jumps straight to the value.
-            SetText(value);
+            // An inactive object cannot run coroutines, so the number jumps straight to the value.
+            SetNumber(value);
+
+            if (UpdateNumber != null)
+            {
+                UpdateNumber(value);
+            }
         }
     }
 

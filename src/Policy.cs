@@ -84,7 +84,7 @@ public class Policy : MonoBehaviour {
 		{
 			// A stored 1 under PolicyUrlCheck, written by GameStart, skips this screen on later
 			// launches; a missing key counts as 0.
-			PermissionUI.SetActive(true);
+			PermissionUI.SetActive(false);
 			PolicyUI.SetActive(true);			
 			_waitPolicy = true;
 		}

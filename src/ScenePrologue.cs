@@ -979,7 +979,7 @@ public class ScenePrologue : BCScene
 			case 203:
 				TweenPosition tweenPosition = ObjectHeroinBody.GetComponent<TweenPosition>();
 				tweenPosition.from = ObjectHeroinBody.transform.localPosition;
-				tweenPosition.to = new Vector3(690.0f, ObjectHeroinBody.transform.localPosition.y, ObjectHeroinBody.transform.localPosition.x);
+				tweenPosition.to = new Vector3(690.0f, ObjectHeroinBody.transform.localPosition.y, ObjectHeroinBody.transform.localPosition.z);
 				tweenPosition.duration = 1.0f;
 				tweenPosition.ResetToBeginning();
 				tweenPosition.PlayForward();

@@ -89,6 +89,7 @@ public class SceneTalk : BCScene {
 			LoadTalkData();
 		} else if (_isEnd && GetLayerCount() == 0 && GetWaitLayerCount() == 0) {
 			
+			_isEnd = false;
 			LoadTalkData();
 		}
 	}

@@ -63,7 +63,8 @@ public class TalkCharacter : Character
 			    prevData.character.Equals(_data.character))
 			{
 				UpdateFace(_data.character, _data.face);
-				ShowMessageBox(_data.name, _data.message);
+				if (!_noMessage && !string.IsNullOrEmpty(_data.message))
+					ShowMessageBox(_data.name, _data.message);
 			}
 			// 다른캐릭터이거나, 처음 등장 
 			else
@@ -161,8 +162,9 @@ public class TalkCharacter : Character
 
         //screenTouch를 Enable시킨다
         BtnTouch.enabled = true;
-        // Subscribes on every call; OnTouchBox unsubscribes only once while the button is still
-        // enabled.
+        // Subscribes once however often it is called; OnTouchBox unsubscribes while the button is
+        // still enabled.
+        Singleton<EventManager>.Instance.ActionTalkTouch -= OnTouchBox;
         Singleton<EventManager>.Instance.ActionTalkTouch += OnTouchBox;
 	}
 

@@ -26,6 +26,7 @@ public class TnkHandler : TnkAd.EventHandler
         }
         if (point > 0 && BecomeOfferwallAds.Instance.GivePointForUser(point))
         {
+            lastPoint = point;
             BecomeOfferwallAds.Instance.SendRetention("TNK");
             TnkAd.Plugin.Instance.purchaseItem(point,"item01",handlerName);
         }

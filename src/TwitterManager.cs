@@ -49,8 +49,7 @@ public class TwitterManager : Singleton<TwitterManager>
 
 	#region Twitter Handling Methods
 	/// <summary>
-	/// Handlers are added on each enable and never removed here, so repeated enables add duplicate
-	/// handlers.
+	/// Handlers are added on each enable and removed on each disable.
 	/// </summary>
 	void OnEnable()
 	{
@@ -62,6 +61,9 @@ public class TwitterManager : Singleton<TwitterManager>
 
 	void OnDisable()
 	{
+		SPTwitter.Instance.OnTwitterInitedAction -= OnTwitterInit;
+		SPTwitter.Instance.OnAuthCompleteAction -= OnTwitterAuth;
+		SPTwitter.Instance.OnPostingCompleteAction -= OnTwitterPost;
 	}
 
 	//Info ; 자동 저장 토큰 값을 로드합니다

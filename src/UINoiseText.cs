@@ -13,7 +13,7 @@ public class UINoiseText : MonoBehaviour
 	/// <summary>
 	/// Fades the label in over 0.5 s while jittering it for `time` seconds, timed by wall clock
 	/// rather than game time. The offsets accumulate, and the position is reset to the OnEnable
-	/// value only before the loop, not after.
+	/// value before the loop and after it.
 	/// </summary>
 	public IEnumerator Play(float time = 1.5f)
 	{
@@ -42,5 +42,6 @@ public class UINoiseText : MonoBehaviour
 			
 			yield return new WaitForEndOfFrame();
 		}
+		this.gameObject.transform.localPosition = BackupPos;
 	}
 }

@@ -44,7 +44,7 @@ public class UILikeabilityItem : MonoBehaviour
 
     public void SetName(string name)
     {
-        LabelPercent.text = name;
+        LabelName.text = name;
     }
 
     public void SetData(DataMan data, bool IsShowEnddingCheck = false)

@@ -75,6 +75,7 @@ public class UITalkBox : MonoBehaviour
         }
 
         BtnTouch.enabled = true;
+        Singleton<EventManager>.Instance.ActionTalkTouch -= OnTouchBox;
         Singleton<EventManager>.Instance.ActionTalkTouch += OnTouchBox;
     }
 
@@ -102,6 +103,7 @@ public class UITalkBox : MonoBehaviour
         }
 
         BtnTouch.enabled = true;
+        Singleton<EventManager>.Instance.ActionTalkTouch -= OnTouchBox;
         Singleton<EventManager>.Instance.ActionTalkTouch += OnTouchBox;
     }
 

@@ -11,7 +11,9 @@ public class LaunchTests
 		string gate = host.Do("wait 10", "tree Base/IntroPolicy");
 		Assert.Contains("PermissionUI", gate);
 		Assert.DoesNotContain("PolicyUI", gate);
-		Assert.Contains("PolicyUI", host.Do("tap Base/IntroPolicy ShowPermission", "tree Base/IntroPolicy"));
+		gate = host.Do("tap Base/IntroPolicy ShowPermission", "tree Base/IntroPolicy");
+		Assert.Contains("PolicyUI", gate);
+		Assert.DoesNotContain("PermissionUI", gate);	// the policy screen takes the permission screen's place
 		host.Run("tap Base/IntroPolicy GameStart");
 		string[] screens = Enumerable.Range(0, 6).Select(i => host.Do("wait 0.016", "show")).ToArray();
 		Assert.Contains(screens, s => s.Contains("layers: AssetDownload") && s.Contains("label Base/AssetDownload/LabelText: 1/4"));

@@ -62,7 +62,7 @@ public class StoryTests
 	[Fact]
 	public void AnswersKeepOnBackAndTakeTheTipAndAGoldAnswersPriceOrRefuseTooLittleGold()
 	{
-		GameHost host = Story(0, line: 9);	// day one's answers: free, 20 gold, the joy chip
+		GameHost host = Story(0, line: 9, setup: () => User.AddManAddPoint(0, 5));	// day one's answers: free, 20 gold, the joy chip
 		string screen = host.Do("back", "wait 1", "show");
 		Assert.Contains("label " + A + "Items/1/ObjectGold/LabelGold: 20", screen);
 		Assert.Contains("label " + A + "Items/2/ObjectChip/LabelChip: Needs the Joy Chip", screen);
@@ -75,9 +75,9 @@ public class StoryTests
 		User.AddGold(100);
 		host.Do("tap Base/MessageBox OnClose", "tap " + A + "Items/1 OnTouch", "tap Base/ItemBuy OnBuy", "wait 1");
 		Assert.Contains("label Base/BodyTempUp/LabelNumber: +1.8℃", host.Show());
-		Assert.Contains("ManLoveUp/LabelNumber: +10", Next(host));
+		Assert.Contains("ManLoveUp/LabelNumber: +15", Next(host));	// a gold answer's 10 and his outfits' bonus 5
 		Assert.Contains("Wow, you can do all that?", Next(host));
-		Assert.Equal((90, 10, true), (Gold(), User.GetManPoint(0), User.GetBodyTempCheckList(5)));
+		Assert.Equal((90, 15, true), (Gold(), User.GetManPoint(0), User.GetBodyTempCheckList(5)));
 	}
 
 	[Theory]
