@@ -63,8 +63,7 @@ public class TalkCharacter : Character
 			    prevData.character.Equals(_data.character))
 			{
 				UpdateFace(_data.character, _data.face);
-				if (!_noMessage && !string.IsNullOrEmpty(_data.message))
-					ShowMessageBox(_data.name, _data.message);
+				AnimationEnd();
 			}
 			// 다른캐릭터이거나, 처음 등장 
 			else
@@ -104,8 +103,8 @@ public class TalkCharacter : Character
 	}
 
 	/// <summary>
-	/// Called when the slide-in ends; shows the pending text unless the line was set with no
-	/// message.
+	/// Called when the slide-in ends, and for a same-speaker line; shows the pending text unless the
+	/// line was set with no message.
 	/// </summary>
 	public void AnimationEnd()
 	{
