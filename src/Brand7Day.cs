@@ -14,7 +14,7 @@ public class Brand7Day : MonoBehaviour
 	/// </summary>
 	public IEnumerator BrandAnimation() 
 	{
-		float amimarionValue = 0f;
+		float fillValue = 0f;
 		float addValue = 0.015f;
 		SpriteCover.color = new Color(1, 1, 1, 0);
 		
@@ -30,8 +30,8 @@ public class Brand7Day : MonoBehaviour
 		do {
 			// Fill is assigned before the increment, so the loop ends only after a step that sets
 			// exactly 1.
-			SpriteCircle.fillAmount = amimarionValue;
-			amimarionValue += addValue;
+			SpriteCircle.fillAmount = fillValue;
+			fillValue += addValue;
 			yield return new WaitForSeconds(0.1f);
 		} while (SpriteCircle.fillAmount < 1);
 		
