@@ -146,16 +146,16 @@ public class JsonDataManager : Singleton<JsonDataManager>
 			
 			for(int i = 0; i < socialEventDatas.list.Count; i++)
 			{
-				UISocialEventItem.Data socialEventData2 = new UISocialEventItem.Data();
+				UISocialEventItem.Data socialEvent = new UISocialEventItem.Data();
 				// Index is the position in the JSON array, not a value from the file, so
 				// reordering the file renumbers entries.
-				socialEventData2.index        = i;
-				socialEventData2.background   = getString(socialEventDatas.list[i], "background");
-				socialEventData2.icon         = getString(socialEventDatas.list[i], "icon");
-				socialEventData2.text         = getString(socialEventDatas.list[i], "text");
-				socialEventData2.give_gold    = getInt(socialEventDatas.list[i],    "give_gold");
+				socialEvent.index        = i;
+				socialEvent.background   = getString(socialEventDatas.list[i], "background");
+				socialEvent.icon         = getString(socialEventDatas.list[i], "icon");
+				socialEvent.text         = getString(socialEventDatas.list[i], "text");
+				socialEvent.give_gold    = getInt(socialEventDatas.list[i],    "give_gold");
 				
-				_socialEventDatas.Add(socialEventData2);
+				_socialEventDatas.Add(socialEvent);
 			}
 		}
 		
@@ -173,22 +173,22 @@ public class JsonDataManager : Singleton<JsonDataManager>
 			
 			for(int i = 0; i < manDatas.list.Count; i++)
 			{
-				DataMan manData2 = new DataMan();
-				manData2.index        = i;
-				manData2.code         = getString(manDatas.list[i], "code");
+				DataMan man = new DataMan();
+				man.index        = i;
+				man.code         = getString(manDatas.list[i], "code");
 				
 				// info
 				JSONObject infoObject = getJSONObject(manDatas.list[i], "info");
 				
-				manData2.info.name        = getString(infoObject, "name");
-				manData2.info.age         = getString(infoObject, "age");
-				manData2.info.sex         = getString(infoObject, "sex");
-				manData2.info.height      = getString(infoObject, "height");
-				manData2.info.location    = getString(infoObject, "location");
-				manData2.info.job         = getString(infoObject, "job");
-				manData2.info.test        = getString(infoObject, "test");
+				man.info.name        = getString(infoObject, "name");
+				man.info.age         = getString(infoObject, "age");
+				man.info.sex         = getString(infoObject, "sex");
+				man.info.height      = getString(infoObject, "height");
+				man.info.location    = getString(infoObject, "location");
+				man.info.job         = getString(infoObject, "job");
+				man.info.test        = getString(infoObject, "test");
 
-				_manDatas.Add(manData2);
+				_manDatas.Add(man);
 			}
 		}
 		
@@ -322,14 +322,14 @@ public class JsonDataManager : Singleton<JsonDataManager>
 			
 			for(int i = 0; i < itemChipDatas.list.Count; i++)
 			{
-				DataItemChip itemChipData2 = new DataItemChip();
-				itemChipData2.index        = i;
-				itemChipData2.item_code    = getString(itemChipDatas.list[i], "item_code");
-				itemChipData2.name         = getString(itemChipDatas.list[i], "name");
-				itemChipData2.icon         = getString(itemChipDatas.list[i], "icon");
-				itemChipData2.price        = getInt(itemChipDatas.list[i], "price");
+				DataItemChip itemChip = new DataItemChip();
+				itemChip.index        = i;
+				itemChip.item_code    = getString(itemChipDatas.list[i], "item_code");
+				itemChip.name         = getString(itemChipDatas.list[i], "name");
+				itemChip.icon         = getString(itemChipDatas.list[i], "icon");
+				itemChip.price        = getInt(itemChipDatas.list[i], "price");
 				
-				_itemChipDatas.Add(itemChipData2);
+				_itemChipDatas.Add(itemChip);
 			}
 		}
 		
@@ -506,13 +506,13 @@ public class JsonDataManager : Singleton<JsonDataManager>
 			
 			for(int i = 0; i < questDatas.list.Count; i++)
 			{
-				DataQuest questData2 = new DataQuest();
-				questData2.filename      = getString(questDatas.list[i], "filename");
-				questData2.message       = getString(questDatas.list[i], "message");
-				questData2.man_index     = getInt(questDatas.list[i], "man_index");
-				questData2.tag           = getInt(questDatas.list[i], "tag");
+				DataQuest quest = new DataQuest();
+				quest.filename      = getString(questDatas.list[i], "filename");
+				quest.message       = getString(questDatas.list[i], "message");
+				quest.man_index     = getInt(questDatas.list[i], "man_index");
+				quest.tag           = getInt(questDatas.list[i], "tag");
 
-				_questDatas.Add(questData2);
+				_questDatas.Add(quest);
 			}
 		}
 		return _questDatas;
