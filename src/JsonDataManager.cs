@@ -100,7 +100,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	/// Korean, English and any other unlisted language all resolve to the EN folder; only
 	/// Traditional Chinese uses TW.
 	/// </summary>
-	private String ChnageJsonPahtLocalizaion(String file_name)
+	private String GetLocalizedJsonPath(String file_name)
 	{
 		string return_value = string.Empty;
 		
@@ -139,7 +139,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 		{
 			// If the resource is missing the cast yields null and reading text throws, leaving the
 			// cache null so the next call retries.
-			TextAsset socialEventData = Resources.Load(ChnageJsonPahtLocalizaion("SocialEvent")) as TextAsset;
+			TextAsset socialEventData = Resources.Load(GetLocalizedJsonPath("SocialEvent")) as TextAsset;
 			JSONObject socialEventDatas = new JSONObject(socialEventData.text);
 			
 			_socialEventDatas = new ArrayList();
@@ -166,7 +166,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_manDatas == null)
 		{
-			TextAsset manData = Resources.Load(ChnageJsonPahtLocalizaion("Mans")) as TextAsset;
+			TextAsset manData = Resources.Load(GetLocalizedJsonPath("Mans")) as TextAsset;
 			JSONObject manDatas = new JSONObject(manData.text);
 		
 			_manDatas = new ArrayList();
@@ -232,7 +232,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_itemHeroinDatas == null)
 		{
-			TextAsset itemHeroinData = Resources.Load(ChnageJsonPahtLocalizaion("ItemHeroin")) as TextAsset;
+			TextAsset itemHeroinData = Resources.Load(GetLocalizedJsonPath("ItemHeroin")) as TextAsset;
 			JSONObject itemHeroinDatas = new JSONObject(itemHeroinData.text);
 			
 			_itemHeroinDatas = new ArrayList();
@@ -266,7 +266,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_itemManDatas == null)
 		{
-			TextAsset itemManData = Resources.Load(ChnageJsonPahtLocalizaion("ItemMan")) as TextAsset;
+			TextAsset itemManData = Resources.Load(GetLocalizedJsonPath("ItemMan")) as TextAsset;
 			JSONObject itemManDatas = new JSONObject(itemManData.text);
 			
 			_itemManDatas = new ArrayList();
@@ -315,7 +315,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_itemChipDatas == null)
 		{
-			TextAsset itemChipData = Resources.Load(ChnageJsonPahtLocalizaion("ItemChip")) as TextAsset;
+			TextAsset itemChipData = Resources.Load(GetLocalizedJsonPath("ItemChip")) as TextAsset;
 			JSONObject itemChipDatas = new JSONObject(itemChipData.text);
 			
 			_itemChipDatas = new ArrayList();
@@ -352,7 +352,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 		{
 			DataChItemPos data = new DataChItemPos();
 			
-			TextAsset textAsset = Resources.Load(ChnageJsonPahtLocalizaion("ChItemPos")) as TextAsset;
+			TextAsset textAsset = Resources.Load(GetLocalizedJsonPath("ChItemPos")) as TextAsset;
 			JSONObject chItemPosDatas = new JSONObject(textAsset.text);
 			
 			// An unknown code gives null here and the face lookup below then throws.
@@ -399,7 +399,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_emotionDatas == null)
 		{
-			TextAsset textAsset = Resources.Load(ChnageJsonPahtLocalizaion("Emotion")) as TextAsset;
+			TextAsset textAsset = Resources.Load(GetLocalizedJsonPath("Emotion")) as TextAsset;
 			JSONObject emotionDatas = new JSONObject(textAsset.text);
 			
 			_emotionDatas = new ArrayList();
@@ -426,7 +426,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_storyFlowDatas == null)
 		{
-			TextAsset textAsset = Resources.Load(ChnageJsonPahtLocalizaion("StoryFlow")) as TextAsset;
+			TextAsset textAsset = Resources.Load(GetLocalizedJsonPath("StoryFlow")) as TextAsset;
 			JSONObject StoryFlowDatas = new JSONObject(textAsset.text);
 			
 			_storyFlowDatas = new ArrayList();
@@ -455,7 +455,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_powerOffDatas1 == null)
 		{
-			TextAsset textAsset = Resources.Load(ChnageJsonPahtLocalizaion("PowerOff1")) as TextAsset;
+			TextAsset textAsset = Resources.Load(GetLocalizedJsonPath("PowerOff1")) as TextAsset;
 			JSONObject powerOffDatas1 = new JSONObject(textAsset.text);
 			
 			_powerOffDatas1 = new ArrayList();
@@ -477,7 +477,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_powerOffDatas2 == null)
 		{
-			TextAsset textAsset = Resources.Load(ChnageJsonPahtLocalizaion("PowerOff2")) as TextAsset;
+			TextAsset textAsset = Resources.Load(GetLocalizedJsonPath("PowerOff2")) as TextAsset;
 			JSONObject powerOffDatas2 = new JSONObject(textAsset.text);
 			
 			_powerOffDatas2 = new ArrayList();
@@ -499,7 +499,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
 	{
 		if(_questDatas == null)
 		{
-			TextAsset questData   = Resources.Load(ChnageJsonPahtLocalizaion("Quest")) as TextAsset;
+			TextAsset questData   = Resources.Load(GetLocalizedJsonPath("Quest")) as TextAsset;
 			JSONObject questDatas = new JSONObject(questData.text);
 			
 			_questDatas = new ArrayList();
