@@ -126,17 +126,17 @@ public class ItemAnswerItem : MonoBehaviour {
 				
 				// The check-list slot 5 + _manIndex makes the bonus once per man; man index 5
 				// never gets one.
-				if(_manIndex != 5 && !Singleton<UserInfoManager>.Instance.GetBodyTempCheckList(5 + _manIndex)) {
+				if(_manIndex != 5 && !Singleton<UserInfoManager>.Instance.GetBodyTempCheckList(Integers.BODY_TEMP_INDEX_NORMAL_DATE + _manIndex)) {
 
 					// 그 남자의 테마 채널을 30% 높인다.
 					float current = Singleton<UserInfoManager>.Instance.GetHeroinBodyTemp();
-					float value = Integers.BODY_TEMP_LIST[5 + _manIndex];
+					float value = Integers.BODY_TEMP_LIST[Integers.BODY_TEMP_INDEX_NORMAL_DATE + _manIndex];
 					
 					SceneBase.Instance.BodyTempUp.SetData(current, value);
 					BCSceneManager.Instance.AddWaitLayerForCurrentScene(SceneBase.Instance.BodyTempUp);
 					
 					// 남자별 테마 채널 chek
-					Singleton<UserInfoManager>.Instance.SetBodyTempCheckList(5 + _manIndex, true);
+					Singleton<UserInfoManager>.Instance.SetBodyTempCheckList(Integers.BODY_TEMP_INDEX_NORMAL_DATE + _manIndex, true);
 				}
 				
 				Singleton<UserInfoManager>.Instance.SetManMemoryClear(_manIndex, Integers.Memory.DATE_MINICUT, true);
@@ -184,18 +184,18 @@ public class ItemAnswerItem : MonoBehaviour {
 			// 바로보기 클릭을 체크한다.
 			if(_checkBodyTemp){
 				
-				if(_manIndex != 5 && !Singleton<UserInfoManager>.Instance.GetBodyTempCheckList(5 + _manIndex)) {
+				if(_manIndex != 5 && !Singleton<UserInfoManager>.Instance.GetBodyTempCheckList(Integers.BODY_TEMP_INDEX_NORMAL_DATE + _manIndex)) {
 					
 					// 그 남자의 테마 채널을 30% 높인다.
 					Debug.Log("add bodytemp");
 					float current = Singleton<UserInfoManager>.Instance.GetHeroinBodyTemp();
-					float value = Integers.BODY_TEMP_LIST[5 + _manIndex];
+					float value = Integers.BODY_TEMP_LIST[Integers.BODY_TEMP_INDEX_NORMAL_DATE + _manIndex];
 					
 					SceneBase.Instance.BodyTempUp.SetData(current, value);
 					BCSceneManager.Instance.AddWaitLayerForCurrentScene(SceneBase.Instance.BodyTempUp);
 					
 					// 남자별 테마 채널 chek
-					Singleton<UserInfoManager>.Instance.SetBodyTempCheckList(5 + _manIndex, true);
+					Singleton<UserInfoManager>.Instance.SetBodyTempCheckList(Integers.BODY_TEMP_INDEX_NORMAL_DATE + _manIndex, true);
 				}
 				
 				Singleton<UserInfoManager>.Instance.SetManMemoryClear(_manIndex, Integers.Memory.DATE_MINICUT, true);
