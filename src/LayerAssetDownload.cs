@@ -79,6 +79,6 @@ public class LayerAssetDownload : BCLayer {
 
     public void AssetBundleDownload(string[] downloadFiles)
     {
-        Singleton<AssetBundleManager>.Instance.assetBundleRequestArray(downloadFiles, 11);
+        Singleton<AssetBundleManager>.Instance.assetBundleRequestArray(downloadFiles, Integers.ASSETBUNDLE_VERSION);
     }
 }

@@ -101,7 +101,7 @@ public class SceneBase : BCScene
                 BC21ADLib.Init(
                     BC21ADLib.Domain._7DAY,
                     BC21ADLib.Orientation.portrait,
-                    new Vector2(720, 1280),
+                    new Vector2(Integers.GAME_WIDTH, Integers.GAME_HEIGHT),
                     true,
                     true,
                     SystemLanguage.English
@@ -114,7 +114,7 @@ public class SceneBase : BCScene
                 BC21ADLib.Init(
                     BC21ADLib.Domain._7DAY,
                     BC21ADLib.Orientation.portrait,
-                    new Vector2(720, 1280),
+                    new Vector2(Integers.GAME_WIDTH, Integers.GAME_HEIGHT),
                     true,
                     true,
                     SystemLanguage.ChineseTraditional
@@ -131,7 +131,7 @@ public class SceneBase : BCScene
                 BC21ADLib.Init(
                     BC21ADLib.Domain._7DAY, 
                     BC21ADLib.Orientation.portrait, 
-                    new Vector2(720, 1280), 
+                    new Vector2(Integers.GAME_WIDTH, Integers.GAME_HEIGHT), 
                     true, 
                     true, 
                     SystemLanguage.English
@@ -273,7 +273,7 @@ public class SceneBase : BCScene
         string[] downloadFiles = Strings.getAssetBundleFiles();
         // When the bundles are not cached, the download layer stays up and RemoveLayer moves to
         // Main once it closes; when they are cached, Main is pushed right away.
-        if (Singleton<AssetBundleManager>.Instance.isCashedFileArray(downloadFiles, 11) == false)
+        if (Singleton<AssetBundleManager>.Instance.isCashedFileArray(downloadFiles, Integers.ASSETBUNDLE_VERSION) == false)
         {
             AddLayer(AssetDownload);
             AssetDownload.AssetBundleDownload(downloadFiles);
@@ -301,7 +301,7 @@ public class SceneBase : BCScene
     {
         Singleton<AudioManager>.Instance.StopAll();
         // Matches FADE_DURATION so the scene switches only once the screen has gone dark.
-        BCSceneManager.Instance.sceneChageStartDelay = 0.25f;
+        BCSceneManager.Instance.sceneChageStartDelay = FADE_DURATION;
 
         StartCoroutine(FadeIn());
     }
