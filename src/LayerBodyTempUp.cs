@@ -18,7 +18,7 @@ public class LayerBodyTempUp : BCLayer {
     {
         // The gauge tops out at 36.5; SetData has to run before StartLayer so _newValue is ready
         // for the animation.
-        SpinBodyTemp.Max = 36.5f;
+        SpinBodyTemp.Max = Integers.MAX_BODY_TEMP;
         SpinBodyTemp.LabelText.FormatChar = "{0:F1}℃";
         SpinBodyTemp.SetData(oldValue);
         _newValue = oldValue + addValue;

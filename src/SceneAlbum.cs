@@ -24,7 +24,7 @@ public class SceneAlbum : BCScene
             Btn_Solo.GetComponent<UISprite>().spriteName = "btn_p14_secret_tw";
         }
 
-        SpinBodyTemp.Max = 36.5f;
+        SpinBodyTemp.Max = Integers.MAX_BODY_TEMP;
         SpinBodyTemp.LabelText.FormatChar = "{0:F1}℃";
         
         var temp = Singleton<UserInfoManager>.Instance.GetHeroinBodyTemp();
