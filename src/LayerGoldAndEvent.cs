@@ -75,7 +75,7 @@ public class LayerGoldAndEvent : BCLayer
     void VideoCompleteData ()
     {
         Singleton<UserInfoManager>.Instance.SetVideoCount(Singleton<UserInfoManager>.Instance.GetViceoCount() + 1);
-        Singleton<UserInfoManager>.Instance.AddGold(8);
+        Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_VIDEO);
     }
 
     void VideoCompleteUI ()
@@ -92,11 +92,11 @@ public class LayerGoldAndEvent : BCLayer
     {
         // Five rewarded videos is the cap; at 3 watched the label reads "3/5" and the bar is 0.6.
         float count = Singleton<UserInfoManager>.Instance.GetViceoCount();
-        LabelVideoCount.text    = string.Format("{0}/{1}", count, 5f);
-        ProgressBarVideo.value  = count / 5f;
+        LabelVideoCount.text    = string.Format("{0}/{1}", count, Integers.MAX_VIDEO);
+        ProgressBarVideo.value  = count / Integers.MAX_VIDEO;
 
         // At or over the cap the watch button is swapped for the completed marker.
-        if (count >= 5f)
+        if (count >= Integers.MAX_VIDEO)
         {
             ObjectVideoButton.SetActive(false);
             ObjectVideoComplete.SetActive(true);
