@@ -37,7 +37,7 @@ public class LayerIllust : BCLayer {
         else
         {
             Twitter.SetActive(true);
-            LabelPrice.text = "+" + 5.ToString();
+            LabelPrice.text = "+" + Integers.GOLD_TWITTER.ToString();
         }
 
 
@@ -100,7 +100,7 @@ public class LayerIllust : BCLayer {
             {
                 if (isSuccess)
                 {
-                    Singleton<UserInfoManager>.Instance.AddGold(5);
+                    Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_TWITTER);
                     Singleton<UserInfoManager>.Instance.SetTwitterReward(_fileName, true);
                     Twitter.SetActive(false);
 
@@ -130,7 +130,7 @@ public class LayerIllust : BCLayer {
     {
         if (!Singleton<UserInfoManager>.Instance.GetTwitterReward(_fileName))
         {
-            Singleton<UserInfoManager>.Instance.AddGold(5);
+            Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_TWITTER);
             Singleton<UserInfoManager>.Instance.SetTwitterReward(_fileName, true);
             Twitter.SetActive(false);
 

@@ -43,7 +43,7 @@ public class LayerTwitterShare : BCLayer
             LabelDesc.text = string.Format("-{0}\n-{1}", itemName, itemDesc);
         }
         // Displays the same 5 gold that a successful post adds.
-        LabelPrice.text = "+"+ 5.ToString ();
+        LabelPrice.text = "+"+ Integers.GOLD_TWITTER.ToString ();
 
         Character.Init(chCode, 1, false, false);
         Character2.Init(chCode, 1, false, false);
@@ -149,7 +149,7 @@ public class LayerTwitterShare : BCLayer
                     // same item is treated as already claimed.
                     if (isSuccess)
                     {
-                        Singleton<UserInfoManager>.Instance.AddGold(5);
+                        Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_TWITTER);
                         Singleton<UserInfoManager>.Instance.SetTwitterReward(_itemCode, true);
                         Twitter.SetActive(false);
 
@@ -187,7 +187,7 @@ public class LayerTwitterShare : BCLayer
     {
         if ( !Singleton<UserInfoManager>.Instance.GetTwitterReward( _itemCode ) )
         {
-            Singleton<UserInfoManager>.Instance.AddGold(5);
+            Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_TWITTER);
             Singleton<UserInfoManager>.Instance.SetTwitterReward(_itemCode, true);
             Twitter.SetActive(false);
 
