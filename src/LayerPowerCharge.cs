@@ -12,7 +12,7 @@ public class LayerPowerCharge : BCLayer
         Anim.Play("LayerScaleUp");
         gameObject.SetActive(true);
 
-        LabelPrice.text = 30.ToString();
+        LabelPrice.text = Integers.GOLD_POWER.ToString();
     }
 
     public override void EndLayer()
@@ -24,9 +24,9 @@ public class LayerPowerCharge : BCLayer
     public void OnFastCharge()
     {
         Singleton<AudioManager>.Instance.Play("effect_1");
-        if (Singleton<UserInfoManager>.Instance.GetGold() >= 30)
+        if (Singleton<UserInfoManager>.Instance.GetGold() >= Integers.GOLD_POWER)
         {
-            Singleton<UserInfoManager>.Instance.MinusGold(30);
+            Singleton<UserInfoManager>.Instance.MinusGold(Integers.GOLD_POWER);
             Singleton<AudioManager>.Instance.Play("effect_2");
             GetComponentInParent<BCScene>().SendMessage("OnPowerCharge", 10);
             
