@@ -10,8 +10,8 @@ public class LayerTodayCheck : BCLayer
 
 	void Start()
 	{
-		// The shown amount is a separate literal from AddGold below. Both must change together.
-		LabelText.text = string.Format(Localization.Get("MAIN_LABEL_2"), 10);
+		// The shown amount and AddGold below both use GOLD_TODAY.
+		LabelText.text = string.Format(Localization.Get("MAIN_LABEL_2"), Integers.GOLD_TODAY);
 	}
 
 	public override void StartLayer()
@@ -25,7 +25,7 @@ public class LayerTodayCheck : BCLayer
 		// Opening the layer grants the reward, not closing it. It also re-enables the premium
 		// auto-popup and resets the video count for the day.
 		Singleton<UserInfoManager>.Instance.SetTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());
-		Singleton<UserInfoManager>.Instance.AddGold(10);
+		Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_TODAY);
 		Singleton<AudioManager>.Instance.Play("effect_2");
 		Singleton<UserInfoManager>.Instance.SetPremiumAutoPopup(true);
 		Singleton<UserInfoManager>.Instance.SetVideoCount(0);
