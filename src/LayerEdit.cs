@@ -31,7 +31,7 @@ public class LayerEdit : BCLayer
 	public void OnDayValueChange()
 	{
 		Singleton<UserInfoManager>.Instance.SetPrologue(true);
-		int day = (int)(SliderDay.value * 15.0f);
+		int day = (int)(SliderDay.value * Integers.MAX_DAY);
 		LabelDay.text = (day + 1).ToString();
 		Singleton<UserInfoManager>.Instance.SetStoryData(day, 0);
 	}
