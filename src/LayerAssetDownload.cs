@@ -39,10 +39,10 @@ public class LayerAssetDownload : BCLayer {
         Singleton<AssetBundleManager>.Instance.downloadComplete  = null;
     }
 
-    void OnDownLoadProgress (float f, int index, int totalSize) 
+    void OnDownLoadProgress (float progress, int index, int totalSize) 
     {
         LabelText.text      = string.Format("{0}/{1}", index, totalSize);
-        ProgressBar.value   = f;
+        ProgressBar.value   = progress;
 
         // The particles scale with the file count rather than bytes: file 3 of 12 gives 0.25, a
         // start size of about 0.0375 and a quarter alpha.
