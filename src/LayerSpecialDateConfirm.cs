@@ -25,16 +25,16 @@ public class LayerSpecialDateConfirm : BCLayer
         _manIndex = manIndex;
 
         DataMan dataMan = Singleton<JsonDataManager>.Instance.GetManData(_manIndex);
-        ArrayList m = Singleton<JsonDataManager>.Instance.GetItemManDatas();
+        ArrayList manItems = Singleton<JsonDataManager>.Instance.GetItemManDatas();
         // The man data and both item lists are read with the same manIndex, so all three must keep
         // the same order.
-        DataItemMan datasm = (DataItemMan)m[_manIndex];
+        DataItemMan manItem = (DataItemMan)manItems[_manIndex];
 
-        ArrayList h = Singleton<JsonDataManager>.Instance.GetItemHeroinDatas();
-        DataItemHeroin datash = (DataItemHeroin)h[_manIndex];
+        ArrayList heroinItems = Singleton<JsonDataManager>.Instance.GetItemHeroinDatas();
+        DataItemHeroin heroinItem = (DataItemHeroin)heroinItems[_manIndex];
 
-        ManItem.SetData(datasm);
-        CostumeItem.SetData(datash);
+        ManItem.SetData(manItem);
+        CostumeItem.SetData(heroinItem);
 
         LabelName.text = string.Format("< {0} >", dataMan.info.name);
 
@@ -93,10 +93,10 @@ public class LayerSpecialDateConfirm : BCLayer
 
     private void OnChangeItem()
     {
-        ArrayList m = Singleton<JsonDataManager>.Instance.GetItemManDatas();
-        DataItemMan datasm = (DataItemMan)m[_manIndex];
+        ArrayList manItems = Singleton<JsonDataManager>.Instance.GetItemManDatas();
+        DataItemMan manItem = (DataItemMan)manItems[_manIndex];
 
-        if (Singleton<UserInfoManager>.Instance.IsBuyItem(datasm.item_code) && !Singleton<UserInfoManager>.Instance.GetManLocked(_manIndex))
+        if (Singleton<UserInfoManager>.Instance.IsBuyItem(manItem.item_code) && !Singleton<UserInfoManager>.Instance.GetManLocked(_manIndex))
         {
             BtnNext.enabled = true;
             ObjectLock.SetActive(false);
