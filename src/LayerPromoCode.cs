@@ -39,15 +39,15 @@ public class LayerPromoCode : BCLayer
 			JSONObject json = new JSONObject(www.text);
 				
 			string result = json.GetField("code").str;
-			string code = json.GetField("desc").str;
+			string desc = json.GetField("desc").str;
 			
 			switch (id)
 			{
 				case 1:
 					if ("Y".Equals(result))
 					{
-						_userId = code;
-						Singleton<UserInfoManager>.Instance.SetCouponUserId(code);
+						_userId = desc;
+						Singleton<UserInfoManager>.Instance.SetCouponUserId(desc);
 					}
 					else
 					{
@@ -62,7 +62,7 @@ public class LayerPromoCode : BCLayer
 					}
 					else
 					{
-						SceneBase.Instance.MessageBox.SetMessage(code);
+						SceneBase.Instance.MessageBox.SetMessage(desc);
 						SceneBase.Instance.MessageBox.ShowOneButton("확인");
 						BCSceneManager.Instance.AddLayerForCurrentScene(SceneBase.Instance.MessageBox);
 					}
@@ -75,7 +75,7 @@ public class LayerPromoCode : BCLayer
 					}
 					else
 					{
-						SceneBase.Instance.MessageBox.SetMessage(code);
+						SceneBase.Instance.MessageBox.SetMessage(desc);
 						SceneBase.Instance.MessageBox.ShowOneButton("확인");
 						BCSceneManager.Instance.AddLayerForCurrentScene(SceneBase.Instance.MessageBox);
 					}
@@ -87,7 +87,7 @@ public class LayerPromoCode : BCLayer
 					}
 					else
 					{
-						SceneBase.Instance.MessageBox.SetMessage(code);
+						SceneBase.Instance.MessageBox.SetMessage(desc);
 						SceneBase.Instance.MessageBox.ShowOneButton("확인");
 						BCSceneManager.Instance.AddLayerForCurrentScene(SceneBase.Instance.MessageBox);
 					}
@@ -130,10 +130,10 @@ public class LayerPromoCode : BCLayer
 		
 		Singleton<UserInfoManager>.Instance.AddGold(50);
 		
-		ArrayList	 _itemEnvHeroinDatas = Singleton<JsonDataManager>.Instance.GetItemHeroinDatas();
-		for (int i = 0; i < _itemEnvHeroinDatas.Count; i++)
+		ArrayList	 heroinItemDatas = Singleton<JsonDataManager>.Instance.GetItemHeroinDatas();
+		for (int i = 0; i < heroinItemDatas.Count; i++)
 		{
-			DataItemHeroin dataItem = (DataItemHeroin)_itemEnvHeroinDatas[i];
+			DataItemHeroin dataItem = (DataItemHeroin)heroinItemDatas[i];
 			if ("hair_1".Equals(dataItem.hair.item_code))
 			{
 				Singleton<UserInfoManager>.Instance.AddBuyItem("hair_1");
