@@ -308,25 +308,25 @@ public class LayerPromoCode_Global : BCLayer
 
     private void Onfailed(string code, string des)
     {
-        string format = string.Format("{0}\n({1})", des, code);
-        Debug.Log(format);
+        string message = string.Format("{0}\n({1})", des, code);
+        Debug.Log(message);
 
         if (code == "CUA")   //서버에서 이미 사용한 쿠폰인지 확인
         {
-            format = Localization.Get("LABEL_COU_3");
+            message = Localization.Get("LABEL_COU_3");
         }
 
         if (code == "IC")   //사용된 쿠폰이 사용가능한지 확인
         {
-            format = Localization.Get("LABEL_COU_4");
+            message = Localization.Get("LABEL_COU_4");
         }
 
         if (code == "CUBU")   //유저쿠폰 사용갯수 확인
         {
-            format = Localization.Get("LABEL_COU_5");
+            message = Localization.Get("LABEL_COU_5");
         }
         isActionCoupon = false;
-        SceneBase.Instance.showToast(format);
+        SceneBase.Instance.showToast(message);
     }
 
     private void getGold(int gold)
