@@ -59,19 +59,19 @@ public class NRollingLabel : UILabel
     {
         float distance = Mathf.Abs(_nextNumber - _currentNumber);
 
-        float limitTime = 0;
+        float elapsedTime = 0;
         while(true)
         {
             // Yielding first makes the first step use a real frame delta.
             yield return null;
 
-            limitTime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
 
             // Linear step. For example, 100 to 200 with DURING_TIME 1 shows 150 after 0.5 s.
-            float dis = distance * (limitTime / DURING_TIME);
+            float dis = distance * (elapsedTime / DURING_TIME);
 
             // A DURING_TIME at or below one frame's delta ends the roll after the first frame.
-            if (limitTime >= DURING_TIME || dis >= distance) break;
+            if (elapsedTime >= DURING_TIME || dis >= distance) break;
 
             SetText(_currentNumber + dis);
 
