@@ -70,7 +70,7 @@ public class LayerTwitterShare : BCLayer
     IEnumerator StartParticleForCoroutine()
 	{
         Singleton<AudioManager>.Instance.Play ("effect_4");
-		GameObject particles = (GameObject)GameObject.Instantiate (Paticle);
+		GameObject particles = GameObject.Instantiate (Paticle);
 		particles.transform.parent = Paticle.transform.parent;
 		particles.transform.localPosition = Paticle.transform.localPosition;
 		particles.SetActive (true);

@@ -441,7 +441,7 @@ public class SceneBase : BCScene
     public void openPopup_CouponReward(string message)
     {
         // A new coupon pop-up copy is made each time, so several rewards can show at once.
-        LayerCouponReward obj = Instantiate(MessageBoxCouponReward) as LayerCouponReward;
+        LayerCouponReward obj = Instantiate(MessageBoxCouponReward);
         obj.transform.SetParent(Layers.transform);
         obj.transform.localScale = new Vector3(1f, 1f, 1f);
         obj.transform.localPosition = new Vector3(0f, 0f, 0f);
