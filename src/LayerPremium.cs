@@ -16,8 +16,6 @@ public class LayerPremium : BCLayer
 	{
 		base.StartLayer();
 
-		SystemLanguage sl = Application.systemLanguage;
-
 		// Korean, English and every other language load the `_en` art; only Traditional Chinese
 		// loads `_tw`. A new locale needs its own branch and matching assets under
 		// Resources/Inapp.
