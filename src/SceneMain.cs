@@ -62,9 +62,9 @@ public class SceneMain : BCScene
             }
             BC21ADLib.ReqADIcon(true);
         }
-        string Sound = Singleton<UserInfoManager>.Instance.GetTodayCheck();
+        string lastCheckDate = Singleton<UserInfoManager>.Instance.GetTodayCheck();
 
-        if (string.Empty.Equals(Sound) || Singleton<TimeManager>.Instance.Date.Subtract(DateTime.Parse(Sound)).TotalDays > 0)
+        if (string.Empty.Equals(lastCheckDate) || Singleton<TimeManager>.Instance.Date.Subtract(DateTime.Parse(lastCheckDate)).TotalDays > 0)
         {
             AddLayer(TodayCheck);
         }
@@ -168,7 +168,7 @@ public class SceneMain : BCScene
 
     public void openPopup_Coupon()
     {
-        LayerPromoCode_Global popup = Instantiate(PromoCode_Global_Prefab) as LayerPromoCode_Global;
+        LayerPromoCode_Global popup = Instantiate(PromoCode_Global_Prefab);
         popup.transform.SetParent(Parent_Layer.transform);
         popup.transform.localScale = new Vector3(1, 1, 1);
         popup.transform.localPosition = new Vector3(0, 0, 0);
