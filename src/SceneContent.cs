@@ -26,7 +26,7 @@ public class SceneContent : BCScene
 		
 		for (int i = 0; i < HeroinStat.Length; i++)
 		{
-			HeroinStat[i].Max = 100.0f;
+			HeroinStat[i].Max = Integers.MAX_STAT;
 			HeroinStat[i].LabelParam.FormatChar = "{0:F0}";
 			HeroinStat[i].SetData(0.0f);
 			int value = Singleton<UserInfoManager>.Instance.GetHeroinStat(i);
@@ -39,7 +39,7 @@ public class SceneContent : BCScene
 		int index = Singleton<UserInfoManager>.Instance.GetN1Level();
 		for (int i = 0; i < N1Stat.Length; i++)
 		{
-			N1Stat[i].Max = 100.0f;
+			N1Stat[i].Max = Integers.MAX_STAT;
 			N1Stat[i].LabelParam.FormatChar = "{0:F0}";
 			N1Stat[i].SetData(0.0f);
 			int value = Integers.N1_STAT[index, i];
@@ -50,8 +50,8 @@ public class SceneContent : BCScene
 		_n1TotalStat = totalValue;
 		LabelN1TotalStatName.text = string.Format(Localization.Get("CONTEST_LABEL_7"), _n1TotalStat);
 		
-		string fetstFile = Singleton<UserInfoManager>.Instance.GetStoryBackgroundFile();
-		SpriteBackground.sprite2D = Singleton<AssetBundleManager>.Instance.getObject(fetstFile, typeof(Sprite)) as Sprite;
+		string backgroundFile = Singleton<UserInfoManager>.Instance.GetStoryBackgroundFile();
+		SpriteBackground.sprite2D = Singleton<AssetBundleManager>.Instance.getObject(backgroundFile, typeof(Sprite)) as Sprite;
 		TopBar.InitEnegy();
 		
 		int storyDay = Singleton<UserInfoManager>.Instance.GetStoryDay();
