@@ -11,7 +11,7 @@ public class SceneEnding : BCScene
 	
 	void Start () 
 	{
-		SpinBodyTemp.Max = 36.5f;
+		SpinBodyTemp.Max = Integers.MAX_BODY_TEMP;
 		SpinBodyTemp.LabelText.FormatChar = "{0:F1}℃";
 		SpinBodyTemp.SetData(0.0f);
 		float value = Singleton<UserInfoManager>.Instance.GetHeroinBodyTemp();
