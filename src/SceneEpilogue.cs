@@ -126,20 +126,20 @@ public class SceneEpilogue : BCScene
 			ButtonBackground.normalSprite2D = Singleton<AssetBundleManager>.Instance.getObject(talkData.background, typeof(Sprite)) as Sprite;
 		}
 		
-		var myString = new System.Text.StringBuilder(); 
+		var lineText = new System.Text.StringBuilder(); 
 		string heroinName = Singleton<UserInfoManager>.Instance.GetHeroinName();
 		if (!string.IsNullOrEmpty(talkData.name))
 		{
-			myString.Append(talkData.name.Replace("###", heroinName)); 
-			myString.Append("   ");
+			lineText.Append(talkData.name.Replace("###", heroinName)); 
+			lineText.Append("   ");
 		}
 		
 		if (!string.IsNullOrEmpty(talkData.message))
 		{
-			myString.Append(talkData.message.Replace("###", heroinName)); 
+			lineText.Append(talkData.message.Replace("###", heroinName)); 
 		}
 		
-		LabelText.text = myString.ToString();
+		LabelText.text = lineText.ToString();
 		LabelText.GetComponent<TypewriterEffect>().ResetToBeginning();
 
 	}
