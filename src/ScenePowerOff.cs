@@ -20,7 +20,7 @@ public class ScenePowerOff : BCScene
 
     public UIButton BtnPower;
     ArrayList _datas;
-    int _videoData;
+    int _videoMinutes;
 
     public override void StartWithData (Dictionary<string, object> datas)
     {
@@ -155,32 +155,32 @@ public class ScenePowerOff : BCScene
     void OnPowerCharge(object sender)
     {
         // The sender must be a boxed int; any other type throws here.
-        int power = (int)sender;
+        int minutes = (int)sender;
         // Stopping all coroutines prevents a second TimeCheck or MinicutAnimation from running
         // alongside the restarted ones.
         StopAllCoroutines();
-        StartCoroutine(PowerCharge(power));
+        StartCoroutine(PowerCharge(minutes));
     }
 
     void VideoCompleteData()
     {
         // Each finished ad adds five minutes; several ads before the close event accumulate, so
         // two ads give ten.
-        _videoData += 5;
+        _videoMinutes += 5;
     }
 
     void VideoCompleteUI()
     {
         // Closing an ad that did not finish leaves the total at zero, so nothing is granted.
-        if (_videoData > 0)
+        if (_videoMinutes > 0)
         {
-            this.OnPowerCharge(_videoData);
+            this.OnPowerCharge(_videoMinutes);
             SceneBase.Instance.MessageBox.SetMessage(Localization.Get("POWEROFF_LABEL_8"));
             SceneBase.Instance.MessageBox.ShowOneButton("확인");
             BCSceneManager.Instance.AddWaitLayerForCurrentScene(SceneBase.Instance.MessageBox);
             // Resetting after granting keeps the next close event from granting the same minutes
             // again.
-            _videoData = 0;
+            _videoMinutes = 0;
         }
     }
 
