@@ -47,13 +47,13 @@ public class SceneRoom : BCScene
 	{
 		SpinMemory.Max = 100.0f;
 		// Body temperature gauge is full at 36.5.
-		SpinBodyTemp.Max = 36.5f;
+		SpinBodyTemp.Max = Integers.MAX_BODY_TEMP;
 		SpinMemory.LabelText.FormatChar = "{0:F0}%";
 		SpinBodyTemp.LabelText.FormatChar = "{0:F1}℃";
 		
 		foreach (var item in RepairItems)
 		{
-			item.Max = 100.0f;
+			item.Max = Integers.MAX_STAT;
 			item.LabelParam.FormatChar = "{0:F0}";		
 			item.SetData(0.0f);
 		}
@@ -143,10 +143,10 @@ public class SceneRoom : BCScene
 		}
 
 		// 중간보상 영상광고
-		int story_cnt = Singleton<UserInfoManager>.Instance.GetStoryDay();
+		int storyDay = Singleton<UserInfoManager>.Instance.GetStoryDay();
 		// The mid-game ad runs once per qualifying day. The flag is cleared on any other day so
 		// the next qualifying day can fire.
-		if (story_cnt == 2 || story_cnt == 5 || story_cnt == 7 || story_cnt == 10 || story_cnt == 13)
+		if (storyDay == 2 || storyDay == 5 || storyDay == 7 || storyDay == 10 || storyDay == 13)
 		{
 			if (SceneBase.ISACTION_MID_AD == false)
 			{
@@ -182,7 +182,7 @@ public class SceneRoom : BCScene
 	{
 		Singleton<AudioManager>.Instance.Play("effect_4");
 
-		GameObject particles = Instantiate(HeroinPaticle) as GameObject;
+		GameObject particles = Instantiate(HeroinPaticle);
 
 		particles.transform.parent = HeroinPaticle.transform.parent;
 		particles.transform.localPosition = HeroinPaticle.transform.localPosition;
