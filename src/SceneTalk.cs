@@ -46,26 +46,26 @@ public class SceneTalk : BCScene {
 
 	IEnumerator CameraShakeProcess(Camera camera, float shakeTime, float shakeSense)
 	{
-		Vector3 temp = camera.transform.localPosition;
-		float deltaTime = 0f;
+		Vector3 startPosition = camera.transform.localPosition;
+		float elapsed = 0f;
 
-		while (deltaTime < shakeTime)
+		while (elapsed < shakeTime)
 		{
-			deltaTime += Time.deltaTime;
+			elapsed += Time.deltaTime;
 
 			Vector3 pos = Vector3.zero;
 			pos.x = UnityEngine.Random.Range(-shakeSense, shakeSense);
 			pos.y = UnityEngine.Random.Range(-shakeSense, shakeSense);
 			pos.z = UnityEngine.Random.Range(-shakeSense, shakeSense);
 
-			// The offsets add up rather than being applied from temp, so the camera drifts until
-			// the reset after the loop.
+			// The offsets add up rather than being applied from startPosition, so the camera drifts
+			// until the reset after the loop.
 			camera.transform.localPosition += pos;
 			
 			yield return new WaitForEndOfFrame();
 		}
 
-		camera.transform.localPosition = temp;
+		camera.transform.localPosition = startPosition;
 	}
 
 	//-------------------------------------------------- Layer Functions
@@ -118,7 +118,7 @@ public class SceneTalk : BCScene {
 		if (isShowCover) {
 			// Days 0 to 14 show the chapter cover; later on, the ending cover appears only when
 			// the step is above 1.
-			if (_day < 15)
+			if (_day < Integers.MAX_DAY)
 			{
 				Cover.CoverStart((_day + 1).ToString(), Strings.STORY_TITLE[_day]);
 			}
@@ -524,22 +524,22 @@ public class SceneTalk : BCScene {
 
 			// Flow types 15 and 12 give character-specific rewards; character 5 never gets a body
 			// temperature event.
-			if (stories [_step].type == 15 && UserInfoManager.Instance.GetChoiceMan() >= 0)
+			if (stories [_step].type == (int)DataStoryFlow.STORY_TYPE.SPECIALDATESTORY && UserInfoManager.Instance.GetChoiceMan() >= 0)
 			{
 				int man = UserInfoManager.Instance.GetChoiceMan(); 
 
-				if (!UserInfoManager.Instance.GetBodyTempCheckList(10 + man) && man != 5)
+				if (!UserInfoManager.Instance.GetBodyTempCheckList(Integers.BODY_TEMP_INDEX_SPECIAL_DATE + man) && man != 5)
 				{
 					float beforeTemp = UserInfoManager.Instance.GetHeroinBodyTemp();
-					float afterTemp = Integers.BODY_TEMP_LIST[10 + man];
+					float afterTemp = Integers.BODY_TEMP_LIST[Integers.BODY_TEMP_INDEX_SPECIAL_DATE + man];
 					SceneBase.Instance.BodyTempUp.SetData(beforeTemp, afterTemp);
 					BCSceneManager.Instance.AddWaitLayerForCurrentScene(SceneBase.Instance.BodyTempUp);
 
-					UserInfoManager.Instance.SetBodyTempCheckList(10 + man, true);
+					UserInfoManager.Instance.SetBodyTempCheckList(Integers.BODY_TEMP_INDEX_SPECIAL_DATE + man, true);
 				}
 
-				UserInfoManager.Instance.AddManPoint(man, 30);
-				SceneBase.Instance.ManLoveUp.SetData(man, 30);
+				UserInfoManager.Instance.AddManPoint(man, Integers.SPECIAL_DATE_POINT);
+				SceneBase.Instance.ManLoveUp.SetData(man, Integers.SPECIAL_DATE_POINT);
 				BCSceneManager.Instance.AddWaitLayerForCurrentScene(SceneBase.Instance.ManLoveUp);
 
 				UserInfoManager.Instance.SetChoiceMan(-1);
@@ -548,18 +548,18 @@ public class SceneTalk : BCScene {
 				_isEnd = true;
 				return;
 			}
-			else if (stories [_step].type == 12 && UserInfoManager.Instance.GetChoiceMan() >= 0)
+			else if (stories [_step].type == (int)DataStoryFlow.STORY_TYPE.ENDINGSTORY && UserInfoManager.Instance.GetChoiceMan() >= 0)
 			{
 				int man = UserInfoManager.Instance.GetChoiceMan(); 
 				
-				if (!UserInfoManager.Instance.GetBodyTempCheckList(15 + man) && man != 5)
+				if (!UserInfoManager.Instance.GetBodyTempCheckList(Integers.BODY_TEMP_INDEX_ENDING + man) && man != 5)
 				{
 					float beforeTemp = UserInfoManager.Instance.GetHeroinBodyTemp();
-					float afterTemp = Integers.BODY_TEMP_LIST[15 + man];
+					float afterTemp = Integers.BODY_TEMP_LIST[Integers.BODY_TEMP_INDEX_ENDING + man];
 					SceneBase.Instance.BodyTempUp.SetData(beforeTemp, afterTemp);
 					BCSceneManager.Instance.AddWaitLayerForCurrentScene(SceneBase.Instance.BodyTempUp);
 					
-					UserInfoManager.Instance.SetBodyTempCheckList(15 + man, true);
+					UserInfoManager.Instance.SetBodyTempCheckList(Integers.BODY_TEMP_INDEX_ENDING + man, true);
 					// The type 12 path holds the step only when the temperature event fires;
 					// otherwise it goes on to normal progression.
 					_isEnd = true;
@@ -599,7 +599,7 @@ public class SceneTalk : BCScene {
 				
 				// After the last step of day 15 or later the game resets; any other day starts the
 				// next day at step 0 and uses that day's battery cost.
-				if (_day >= 15)
+				if (_day >= Integers.MAX_DAY)
 				{
 					SceneBase.Instance.GameReset ();
 				}
