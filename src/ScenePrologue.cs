@@ -790,7 +790,7 @@ public class ScenePrologue : BCScene
 				
 				// The background's rect is reset to 720x1280 at the origin after each swap, so
 				// every background fills the same area whatever its source size.
-				SpriteStep3Background.GetComponent<UIWidget>().SetRect(0, 0, 720, 1280);
+				SpriteStep3Background.GetComponent<UIWidget>().SetRect(0, 0, Integers.GAME_WIDTH, Integers.GAME_HEIGHT);
 				SpriteStep3Background.transform.localPosition = Vector3.zero;
 				
 				yield return new WaitForEndOfFrame();
