@@ -33,7 +33,7 @@ public class UIRepairLeftItem : MonoBehaviour
 	/// </summary>
 	void UpdateNumber(float value)
 	{
-		ProgressParam.value = (float)value / Max;
+		ProgressParam.value = value / Max;
 	}
 
 	public void SetName(string name)
