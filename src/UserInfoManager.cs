@@ -430,7 +430,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
     public int GetHeroinMemory()
     {
 
-        return (int)( (float) GetStoryDay() / 15 * 100 );
+        return (int)( (float) GetStoryDay() / Integers.MAX_DAY * 100 );
     }
     
     #endregion
