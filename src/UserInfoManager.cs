@@ -40,9 +40,9 @@ public class UserInfoManager : Singleton<UserInfoManager>
     #region Heroin Data
     public void AddHeroinDataForItem(DataItemHeroin.Item item)
     {
-        if (item.stat_index >= 6)
+        if (item.stat_index >= Integers.MAX_STAT_COUNT)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < Integers.MAX_STAT_COUNT; i++)
             {
                 AddHeroinStat(i, item.add_stat);
             }
@@ -229,16 +229,16 @@ public class UserInfoManager : Singleton<UserInfoManager>
     #region time check
     public float GetHeroinBodyTemp()
     {
-        float pt = 0f;
+        float bodyTemp = 0f;
         for( int i = 0; i < Integers.BODY_TEMP_LIST.Length; i ++ )
         {
             if( GetBodyTempCheckList( i ) == true )
             { 
-                pt += Integers.BODY_TEMP_LIST[i];
+                bodyTemp += Integers.BODY_TEMP_LIST[i];
             }
         }
 
-        return pt;
+        return bodyTemp;
     }
 
     #endregion
@@ -351,13 +351,13 @@ public class UserInfoManager : Singleton<UserInfoManager>
 
     public int GetHeroinStat(int index)
     {
-        return Mathf.Min(100, GetSecurityInt(Strings.USERINFO_HEROIN_STAT + index, 0));
+        return Mathf.Min(Integers.MAX_STAT, GetSecurityInt(Strings.USERINFO_HEROIN_STAT + index, 0));
     }
 
     public int GetHeroinTotalStat()
     {
         int result = 0;
-        for (int i = 0; i < 6; ++i)
+        for (int i = 0; i < Integers.MAX_STAT_COUNT; ++i)
         {
             result += GetHeroinStat(i);
         }
