@@ -13,8 +13,7 @@ public class UIEndingItem : MonoBehaviour
 	
 	void Start () 
 	{
-		int index = int.Parse(this.name);
-		SetIndex(index);
+		SetIndex(int.Parse(this.name));
 	}
 	
 	public void SetIndex(int manIndex)

@@ -26,8 +26,7 @@ public class UINoiseText : MonoBehaviour
 		tweenAlpha.PlayForward();
 		
 		this.gameObject.transform.localPosition = BackupPos;
-		float shakeTime = time;
-		System.DateTime endTime = System.DateTime.Now.AddSeconds(shakeTime);
+		System.DateTime endTime = System.DateTime.Now.AddSeconds(time);
 		float shakeSense = 2.0f;
 		
 		// Each frame adds a fresh offset in [-2, 2] on every axis to the current position, so the

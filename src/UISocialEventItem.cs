@@ -71,10 +71,9 @@ public class UISocialEventItem : MonoBehaviour
         if (isActionBtn == false)
         {
             isActionBtn = true;
-                int index = _data.index;
                 // The data index picks the action, so JSON index values must match these cases: 0
                 // posts to Twitter, and 1 to 4 open a page.
-                switch (index)
+                switch (_data.index)
                 {
                     case 0: //twitter
                         {

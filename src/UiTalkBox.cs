@@ -37,9 +37,8 @@ public class UITalkBox : MonoBehaviour
         {
             SpriteImage.gameObject.SetActive(true);
 
-            object obj = Singleton<AssetBundleManager>.Instance.getObject(fileName, typeof(Sprite));
             // The "as" cast leaves the sprite null if the loaded object is not a Sprite.
-            SpriteImage.sprite2D = obj as Sprite;
+            SpriteImage.sprite2D = Singleton<AssetBundleManager>.Instance.getObject(fileName, typeof(Sprite)) as Sprite;
         }
     }
 
