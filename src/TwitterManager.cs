@@ -32,7 +32,7 @@ public class TwitterManager : Singleton<TwitterManager>
 	
 	// Info.트위터 로그인/포스팅 처리
 	TwitterSession mSession;
-	bool mIsTwitterAuntifivated = false;
+	bool mIsTwitterAuthenticated = false;
 	bool mIsPosting = false;
 	
 	public System.Action OnTwitterPostSuccess; // Info.성공시 RewardManager에게 보상을 받을 수 있도록 알려주는 Action
@@ -144,7 +144,7 @@ public class TwitterManager : Singleton<TwitterManager>
 		
 		// The first call only logs in and shows a toast; nothing is posted until Post is called
 		// again after login.
-		if (mIsTwitterAuntifivated == false) 
+		if (mIsTwitterAuthenticated == false) 
 		{
 			mIsPosting = true;
 			
@@ -173,7 +173,7 @@ public class TwitterManager : Singleton<TwitterManager>
 		mIsPostingFlag = false;
 		
 		Debug.Log(mSession.id);
-		mIsTwitterAuntifivated = true;
+		mIsTwitterAuthenticated = true;
 		
 		if (mIsPosting == true)
 		{
