@@ -22,9 +22,9 @@ public class VideoAdsSample : MonoBehaviour {
 	private void OnGUI() 
 	{
 		// Centred button half the screen wide; at 1080 wide it spans 270 to 810.
-		float ww = Screen.width/2;
-		float hh = Screen.height/10;
-		if (GUI.Button (new Rect (0 + ww/2 , 0, ww, hh), "Show VideoAds")) 
+		float buttonWidth = Screen.width/2;
+		float buttonHeight = Screen.height/10;
+		if (GUI.Button (new Rect (0 + buttonWidth/2 , 0, buttonWidth, buttonHeight), "Show VideoAds")) 
 		{
 		
 		}
