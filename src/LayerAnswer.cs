@@ -49,9 +49,9 @@ public class ItemAnswerItem : MonoBehaviour {
 				Singleton<UserInfoManager>.Instance.AddBuyManItem(string.Format("Answer_{0}", tag));
 			}
 
-			if(_gold >= 1000){
+			if(_gold >= Integers.CHIP_ID){
 				
-				int index = _gold - 1000;
+				int index = _gold - Integers.CHIP_ID;
 				
 				DataItemChip data = Singleton<JsonDataManager>.Instance.GetItemChipData(index);
 				
@@ -102,9 +102,9 @@ public class ItemAnswerItem : MonoBehaviour {
 		
 		if(_gold > 0) {
 			
-			if(_gold >= 1000) {
+			if(_gold >= Integers.CHIP_ID) {
 				
-				int chipIndex = _gold - 1000;
+				int chipIndex = _gold - Integers.CHIP_ID;
 				
 				DataItemChip data = Singleton<JsonDataManager>.Instance.GetItemChipData(chipIndex);
 				
@@ -163,9 +163,9 @@ public class ItemAnswerItem : MonoBehaviour {
 		
 		if(_gold > 0) {
 			
-			if(_gold >= 1000){
+			if(_gold >= Integers.CHIP_ID){
 				
-				int index = _gold - 1000;
+				int index = _gold - Integers.CHIP_ID;
 				
 				DataItemChip data = Singleton<JsonDataManager>.Instance.GetItemChipData(index);
 				
@@ -382,7 +382,7 @@ public class LayerAnswer : BCLayer {
 
 				// The man's bonus points are added only for answers bought with gold, never for
 				// free or chip answers; a missing gold column gives no bonus.
-				if(gold > 0 && gold < 1000) {
+				if(gold > 0 && gold < Integers.CHIP_ID) {
 
 					point += Singleton<UserInfoManager>.Instance.GetManAddPoint(_manIndex);
 				}
@@ -410,9 +410,8 @@ public class LayerAnswer : BCLayer {
 			
 			SpriteManBg.sprite2D = (Sprite)Resources.Load(string.Format("Common/popup_p0_1_c{0}", (_manIndex + 1)), typeof(Sprite));
 			
-			// The tip price is fixed at 40 here and must match the amount checked and charged in
-			// OnBuy.
-			LabelPrice.text = 40.ToString();
+			// The same GOLD_TIP that OnBuy checks and charges.
+			LabelPrice.text = Integers.GOLD_TIP.ToString();
 			LabelText.text = string.Format(Localization.Get("TALK_LABEL_1"), data.info.name);
 			
 			ObjectSelect.SetActive(false);
@@ -427,9 +426,9 @@ public class LayerAnswer : BCLayer {
 		int gold = Singleton<UserInfoManager>.Instance.GetGold();
 		
 		// Gold is checked here because this purchase does not go through the ItemBuy layer.
-		if(gold >= 40) {
+		if(gold >= Integers.GOLD_TIP) {
 			
-			Singleton<UserInfoManager>.Instance.MinusGold(40);
+			Singleton<UserInfoManager>.Instance.MinusGold(Integers.GOLD_TIP);
 			Singleton<UserInfoManager>.Instance.AddBuyManItem("man_tip_" + _manIndex);
 			
 			Singleton<AudioManager>.Instance.Play("effect_2");

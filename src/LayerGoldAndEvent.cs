@@ -74,7 +74,7 @@ public class LayerGoldAndEvent : BCLayer
     /// </summary>
     void VideoCompleteData ()
     {
-        Singleton<UserInfoManager>.Instance.SetVideoCount(Singleton<UserInfoManager>.Instance.GetViceoCount() + 1);
+        Singleton<UserInfoManager>.Instance.SetVideoCount(Singleton<UserInfoManager>.Instance.GetVideoCount() + 1);
         Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_VIDEO);
     }
 
@@ -91,7 +91,7 @@ public class LayerGoldAndEvent : BCLayer
     void VideoRefresh ()
     {
         // Five rewarded videos is the cap; at 3 watched the label reads "3/5" and the bar is 0.6.
-        float count = Singleton<UserInfoManager>.Instance.GetViceoCount();
+        float count = Singleton<UserInfoManager>.Instance.GetVideoCount();
         LabelVideoCount.text    = string.Format("{0}/{1}", count, Integers.MAX_VIDEO);
         ProgressBarVideo.value  = count / Integers.MAX_VIDEO;
 

@@ -17,7 +17,7 @@ public class LayerTimeEvent : BCLayer
         gameObject.SetActive(true);
 
         Singleton<UserInfoManager>.Instance.SetTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());
-        Singleton<UserInfoManager>.Instance.AddGold(10);
+        Singleton<UserInfoManager>.Instance.AddGold(Integers.GOLD_TODAY);
         Singleton<AudioManager>.Instance.Play("effect_2");
         Singleton<UserInfoManager>.Instance.SetPremiumAutoPopup(true);
         Singleton<UserInfoManager>.Instance.SetVideoCount(0);

@@ -300,7 +300,7 @@ public class SceneBase : BCScene
     void SceneChangeStart(string sceneName)
     {
         Singleton<AudioManager>.Instance.StopAll();
-        // Matches FADE_DURATION so the scene switches only once the screen has gone dark.
+        // The same FADE_DURATION, so the scene switches only once the screen has gone dark.
         BCSceneManager.Instance.sceneChageStartDelay = FADE_DURATION;
 
         StartCoroutine(FadeIn());

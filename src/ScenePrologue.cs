@@ -111,7 +111,7 @@ public class ScenePrologue : BCScene
 		
 	}
 
-	void ChanageLocalizaionImg(string local) 
+	void ChangeLocalizationImage(string local) 
 	{
 		Debug.Log("현재 언어 : " + local);
 
@@ -205,23 +205,22 @@ public class ScenePrologue : BCScene
 		
 		BecomeOfferwallAds.Instance.SendFirstTimeExperience(string.Format("{0}_프롤로그", Singleton<UserInfoManager>.Instance.GetClearEnding()));		
 				
-		SystemLanguage lang = Application.systemLanguage;				
 			
 			if(Application.systemLanguage.Equals(SystemLanguage.Korean))
 			{
-			   ChanageLocalizaionImg("en");
+			   ChangeLocalizationImage("en");
 			}
 			else if(Application.systemLanguage.Equals(SystemLanguage.English))
 			{
-			   ChanageLocalizaionImg("en");
+			   ChangeLocalizationImage("en");
 			}
 			else if(Application.systemLanguage.Equals(SystemLanguage.ChineseTraditional))
 			{
-				ChanageLocalizaionImg("tw");
+				ChangeLocalizationImage("tw");
 			}
 			else
 			{
-				ChanageLocalizaionImg("en");
+				ChangeLocalizationImage("en");
 			}
 			
 	}	

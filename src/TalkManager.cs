@@ -73,14 +73,14 @@ public class TalkManager : MonoBehaviour
 		}
 		else
 		{
-			Datas = XmlParser.Read<TalkData>(ChnageXmlPahtLocalizaion(fileName));
+			Datas = XmlParser.Read<TalkData>(GetLocalizedXmlPath(fileName));
 		}
 
 		_index = 0;
 		Tag = 0;
 	}
 	
-	private String ChnageXmlPahtLocalizaion(String fileName)
+	private String GetLocalizedXmlPath(String fileName)
 	{
 		string return_value = string.Empty;
 		

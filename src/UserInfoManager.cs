@@ -261,7 +261,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
         this.SetSecurityInt(Strings.USERINFO_VIDEO_COUNT, value);
     }
 
-    public int GetViceoCount()
+    public int GetVideoCount()
     {
         return this.GetSecurityInt(Strings.USERINFO_VIDEO_COUNT, 5);
     }

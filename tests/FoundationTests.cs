@@ -1,4 +1,4 @@
-// What every job rests on: a scene's wait queue and back-locked layer, the talk reader's tag rule, the scene change's
+// What every screen rests on: a scene's wait queue and back-locked layer, the talk reader's tag rule, the scene change's
 // fade, and the data (every script the story flows and quests name is there, parses and keeps its answer columns in step).
 using System;
 using System.Collections;
